@@ -50,7 +50,7 @@ public class ModalPanelController : MonoBehaviour
 		}
 	}
 
-	public void Choice(string title, string question, UnityAction yesEvent, UnityAction noEvent, UnityAction OKEvent, double rp, double money, string okText = null, double yesThreshold = -1, UnityAction realMoneyEvent = null, float realMoneyValue = 0.99f)
+	public void Choice(string title, string question, UnityAction yesEvent, UnityAction noEvent, UnityAction OKEvent, double rp = 0, double money = 0, string okText = null, double yesThreshold = -1, UnityAction realMoneyEvent = null, float realMoneyValue = 0.99f)
 	{
 		// A second request while the panel is open is dropped, not queued, so the first dialog's
 		// listeners stay intact.
