@@ -1,0 +1,8 @@
+// Stand-in for SmartLocalization's SmartCultureInfo: the language code of a supported culture.
+namespace SmartLocalization
+{
+	public class SmartCultureInfo
+	{
+		public string languageCode;
+	}
+}
