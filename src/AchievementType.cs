@@ -1,0 +1,5 @@
+public enum AchievementType
+{
+	Click,
+	Score
+}

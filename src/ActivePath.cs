@@ -1,0 +1,11 @@
+public enum ActivePath
+{
+	None,
+	DriveToRacetrackPath,
+	RacePath,
+	DriveFromRacePath,
+	DriveToPaintPath,
+	DriveFromPaintPath,
+	DriveToDynoPath,
+	DriveFromDynoPath
+}

@@ -1,0 +1,10 @@
+public enum Buildings
+{
+	Garage,
+	Paint,
+	Dyno,
+	Aero,
+	Office,
+	Shop,
+	Teams
+}

@@ -1,0 +1,6 @@
+public enum CartType
+{
+	Shop,
+	ModalPanel,
+	SlideOutOffer
+}

@@ -1,0 +1,16 @@
+public enum HelpUIs
+{
+	RP,
+	Money,
+	Garage,
+	WindTunnel,
+	Office,
+	Drive,
+	FTires,
+	FSus,
+	RSus,
+	RTies,
+	FWing,
+	RWing,
+	Aerodynamics
+}

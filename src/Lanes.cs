@@ -1,0 +1,7 @@
+public enum Lanes
+{
+	TopRight,
+	BottomRight,
+	TopLeft,
+	BottomLeft
+}

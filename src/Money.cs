@@ -1,0 +1,8 @@
+public enum Money
+{
+	small,
+	medium,
+	big,
+	veryBig,
+	extreme
+}
