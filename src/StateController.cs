@@ -24,13 +24,20 @@ public class StateController : MonoBehaviour
 	public Part FTires, FSuspension, Steering, Exhaust, RSuspension, Electronics, RTires, Cooling, Chasis,
 				FWing, Fluids, Brakes, Gearbox, RWing, ERS, Aerodynamics, Engine, Turbo;
 
-	public Person FTires1Guy, FSuspension1Guy, Steering1Guy, Exhaust1Guy, RSuspension1Guy, Electronics1Guy,
-				RTires1Guy, Cooling1Guy, Chasis1Guy, FWing1Guy, Fluids1Guy, Brakes1Guy, Gearbox1Guy, RWing1Guy,
-				ERS1Guy, Aerodynamics1Guy, Engine1Guy, Turbo1Guy;
+	// Blank until SaveController fills them, so the UI can draw before the save is loaded.
+	public Person FTires1Guy = new Person(), FSuspension1Guy = new Person(), Steering1Guy = new Person(),
+				Exhaust1Guy = new Person(), RSuspension1Guy = new Person(), Electronics1Guy = new Person(),
+				RTires1Guy = new Person(), Cooling1Guy = new Person(), Chasis1Guy = new Person(),
+				FWing1Guy = new Person(), Fluids1Guy = new Person(), Brakes1Guy = new Person(),
+				Gearbox1Guy = new Person(), RWing1Guy = new Person(), ERS1Guy = new Person(),
+				Aerodynamics1Guy = new Person(), Engine1Guy = new Person(), Turbo1Guy = new Person();
 
-	public Person FTires2Guy, FSuspension2Guy, Steering2Guy, Exhaust2Guy, RSuspension2Guy, Electronics2Guy,
-				RTires2Guy, Cooling2Guy, Chasis2Guy, FWing2Guy, Fluids2Guy, Brakes2Guy, Gearbox2Guy, RWing2Guy,
-				ERS2Guy, Aerodynamics2Guy, Engine2Guy, Turbo2Guy;
+	public Person FTires2Guy = new Person(), FSuspension2Guy = new Person(), Steering2Guy = new Person(),
+				Exhaust2Guy = new Person(), RSuspension2Guy = new Person(), Electronics2Guy = new Person(),
+				RTires2Guy = new Person(), Cooling2Guy = new Person(), Chasis2Guy = new Person(),
+				FWing2Guy = new Person(), Fluids2Guy = new Person(), Brakes2Guy = new Person(),
+				Gearbox2Guy = new Person(), RWing2Guy = new Person(), ERS2Guy = new Person(),
+				Aerodynamics2Guy = new Person(), Engine2Guy = new Person(), Turbo2Guy = new Person();
 
 	public Sponsor S1, S2, S3, S4, S5, S6, S7, S8, S9, S10, S11, S12, S13, S14, S15, S16, S17, S18, S19, S20;
 
@@ -40,11 +47,12 @@ public class StateController : MonoBehaviour
 	public WindTunnelBonusBuilding WindTunnel;
 	public OfficeBuilding Office;
 
-	// Indexed by (int)Parts, by person ID and by sponsor ID respectively.
-	public Part[] AllCarParts;
-	public Person[] AllPeople;
-	public Sponsor[] AllSponsors;
-	public Building[] AllBuildings;
+	// Indexed by (int)Parts, by person ID and by sponsor ID respectively; empty until the save is
+	// loaded, as LanguageController redraws the UI from its Awake.
+	public Part[] AllCarParts = new Part[0];
+	public Person[] AllPeople = new Person[0];
+	public Sponsor[] AllSponsors = new Sponsor[0];
+	public Building[] AllBuildings = new Building[0];
 
 	public int paintJobNumber;
 	// While set, the car is drawn with tempPaintJobNumber: a preview that is not yet paid for.
