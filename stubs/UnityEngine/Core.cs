@@ -91,9 +91,11 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy) return default;
+			// The object's own component is found even while it is inactive, as the game's pools
+			// read a pooled object's Text before activating it.
 			var c = GetComponent<T>();
 			if (c != null && !(c is Object o && o.destroyed)) return c;
+			if (!includeInactive && !activeInHierarchy) return default;
 			foreach (Transform t in transform.children)
 			{
 				c = t.gameObject.GetComponentInChildren<T>(includeInactive);
