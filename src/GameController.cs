@@ -520,7 +520,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void OnBuildingLevelChanged (Buildings building) {
-		if (!OfferingDrive && building == Buildings.Office) {
+		if (!OfferingDrive && building == Buildings.Garage) {
 			if (StateController.Instance.HaveTwoCars) {
 				OfferingDrive = true;
 				driveCoroutine = StartCoroutine (WaitForDriveOffer ());
