@@ -409,11 +409,10 @@ public class TutorialController : MonoBehaviour
 						if (giveReward)
 						{
 							SetHandPosition(Camera.main.WorldToScreenPoint(StatsController.Instance.carRight.transform.position));
-						}
 
-						// The 400 is shown as a floating gain even when the reward was already
-						// used, though the dialog then pays 0.
-						UIController.Instance.PlusTexts.GetObject(new Vector2(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2), 400, true);
+							// The floating gain pays the 400 when it lands, so it is paid once.
+							UIController.Instance.PlusTexts.GetObject(new Vector2(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2), 400, true);
+						}
 					};
 					ModalPanelController.Instance.Choice(LanguageController.Instance.TUTORIAL_TITLE, LanguageController.Instance.TUTORIAL_CLICK_TILL_450, null, action, action, (garageRewardUsed) ? 0: 400, 0, null, -1, null, 0.99f);
 					// Marked used as soon as the dialog is shown, so reopening this step after a
