@@ -191,6 +191,8 @@ public class Scene
 		// The daily reward waits hidden on the map until SetEveryDayReward shows it.
 		var reward = Box(Add<ClickToShowUI>("DailyReward", new Vector3(0, 0, 300)), new Vector3(40, 60, 40), new Vector3(0, 30, 0));
 		game.everyDayBonus = reward.gameObject;
+		// A collectible on the map flies up to the camera when tapped.
+		Box(Add<CollectionClickHandle>("Collectible", new Vector3(-250, 0, 0)), new Vector3(30, 30, 30), new Vector3(0, 15, 0));
 
 		// The seven paths, each on the object GameController shows while it is driven, with a zone
 		// at its start that sets the car going; the race loop slows before its bends.
