@@ -118,7 +118,7 @@ public class CarClickHandle : MonoBehaviour
 				animationShowing=true;
 				//bonus odpowiednio wieksze za wieksze click-times
 				bonus = 1.1f + (int)(startTime/BonusStartTime)/10f;
-				UIController.Instance.bonusText.text = string.Format("x{0}",bonus);
+				UIController.Instance.bonusText.text = string.Format("x{0:0.#}",bonus);
 			}else{
 				if(animationShowing)
 					AnimationController.Instance.SetBonusAnimationValue(true,true);
