@@ -61,12 +61,9 @@ namespace SmartLocalization
 
 		public SmartCultureInfo GetDeviceCultureIfSupported()
 		{
+			// LanguageController reads languageCode at once: an unsupported culture has none.
 			string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-			if (Resources.Load<TextAsset>(Folder + code) == null)
-			{
-				return null;
-			}
-			return new SmartCultureInfo { languageCode = code };
+			return new SmartCultureInfo { languageCode = Resources.Load<TextAsset>(Folder + code) == null ? null : code };
 		}
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for SmartLocalization's SmartCultureInfo: the language code of a supported culture.
+// Stand-in for SmartLocalization's SmartCultureInfo: the language code of the device culture,
+// null when the culture is unsupported.
 namespace SmartLocalization
 {
 	public class SmartCultureInfo
