@@ -15,7 +15,7 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
 		File.Delete(prefs);
 		PlayerPrefs.FilePath = prefs;
 		Social.Clear();
