@@ -92,8 +92,9 @@ public class CameraMoveController : MonoBehaviour {
 	/// with neither the camera keeps its place (a close-up) and no event is raised.
 	/// </summary>
 	public void SetCameraPosition (Vector3 position, Vector3 rotation, bool goingDown, bool goingUp, bool customDuration, float duration) {
-		// A close-up asked for while the camera is on its way up is dropped, so the trip up ends.
-		if (!goingDown && !goingUp && this.goingUp) {
+		// A close-up asked for while the camera is not on a building (on its way up or over the
+		// map) is dropped, so the camera stays over the map.
+		if (!goingDown && !goingUp && !onBuilding) {
 			return;
 		}
 		this.goingDown = goingDown;

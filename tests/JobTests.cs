@@ -78,10 +78,11 @@ public class JobTests : GameTest
 		Run("click FTires 3");
 		Assert.Equal(4, Money.rpps);
 		Assert.Equal("Tire Model 1", tire.sharedMaterial.name);
-		Run("click FTires; wait 5");
+		Run("click FTires; tap; wait 6; tap Office; wait 2");
 		Assert.Equal(5, State.FTires.Level);
 		Assert.Equal("Tire Model 2", tire.sharedMaterial.name);
 		Assert.False(CarModelController.Instance.changingPart);
+		Assert.True(UI.OfficePanel.activeSelf);
 	}
 
 	[Fact]
