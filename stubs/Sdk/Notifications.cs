@@ -1,5 +1,5 @@
 // Stand-in for Assets.SimpleAndroidNotifications (the device's notifications): scheduled
-// notifications are kept in NotificationManager.Scheduled until CancelAll.
+// notifications are printed, one line each, and kept in NotificationManager.Scheduled until CancelAll.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +27,11 @@ namespace Assets.SimpleAndroidNotifications
 	{
 		public static readonly List<NotificationParams> Scheduled = new List<NotificationParams>();
 
-		public static void SendCustom(NotificationParams notificationParams) { Scheduled.Add(notificationParams); }
+		public static void SendCustom(NotificationParams notificationParams)
+		{
+			Scheduled.Add(notificationParams);
+			Console.WriteLine("Notification in " + notificationParams.Delay.TotalHours + " h: " + notificationParams.Title + " - " + notificationParams.Message);
+		}
 		public static void CancelAll() { Scheduled.Clear(); }
 	}
 }
