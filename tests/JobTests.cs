@@ -411,6 +411,31 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
+	public void AGrantedPurchaseBuildsThePaintGarageAndAddsMoney()
+	{
+		Open();
+		var iap = IAPController.Instance;
+		UnityEngine.Purchasing.StandardPurchasingModule.approvePurchases = true;
+		try
+		{
+			Run("tap Shop; wait 2; click PaintOffer; wait 3");
+			Assert.Equal(1, State.PaintGarage.Level);
+			Assert.True(iap.BoughtPaint);
+			Assert.False(iap.PaintOffer.activeSelf);
+			Assert.False(iap.buying);
+			Run("click SmallMoneyOffer");
+			Assert.Equal(3.6e6, Money.money);
+			Assert.True(iap.buying);
+			Run("wait 3");
+			Assert.False(iap.buying);
+		}
+		finally
+		{
+			UnityEngine.Purchasing.StandardPurchasingModule.approvePurchases = false;
+		}
+	}
+
+	[Fact]
 	public void AchievementsAndScoresAreReportedAndShown()
 	{
 		Open();
