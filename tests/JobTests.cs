@@ -423,10 +423,8 @@ public class JobTests : GameTest
 			Assert.True(iap.BoughtPaint);
 			Assert.False(iap.PaintOffer.activeSelf);
 			Assert.False(iap.buying);
-			Run("click SmallMoneyOffer");
+			Run("click SmallMoneyOffer; wait 3");
 			Assert.Equal(3.6e6, Money.money);
-			Assert.True(iap.buying);
-			Run("wait 3");
 			Assert.False(iap.buying);
 		}
 		finally

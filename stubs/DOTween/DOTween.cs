@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): Transform.DOMove / DORotate tweens run by Engine.RunFrame on
-// scaled time, with SetEase, OnComplete, Kill and IsPlaying.
+// scaled time, with SetEase, OnComplete and Kill.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,8 +65,6 @@ namespace DG.Tweening
 				onComplete?.Invoke();
 			}
 		}
-		public bool IsActive() => active;
-		public bool IsPlaying() => active;
 	}
 
 	public abstract class Tweener : Tween { }

@@ -1,5 +1,4 @@
-// Stand-in for Facebook.Unity (app events service): Init initialises at once and calls back;
-// app activations are counted.
+// Stand-in for Facebook.Unity (app events service): Init initialises at once and calls back.
 namespace Facebook.Unity
 {
 	public delegate void InitDelegate();
@@ -8,7 +7,6 @@ namespace Facebook.Unity
 	public static class FB
 	{
 		public static bool IsInitialized { get; private set; }
-		public static int AppActivations { get; private set; }
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
 		{
@@ -16,9 +14,6 @@ namespace Facebook.Unity
 			if (onInitComplete != null) onInitComplete();
 		}
 
-		public static void ActivateApp()
-		{
-			AppActivations++;
-		}
+		public static void ActivateApp() { }
 	}
 }

@@ -1,13 +1,11 @@
 // Stand-in for Heyzap (ad service): Fetch makes a rewarded video available, Show plays it at once
-// and reports the result to the display listener; the banner keeps its shown/created state.
+// and reports the result to the display listener; the banner shows nothing.
 namespace Heyzap
 {
 	public static class HeyzapAds
 	{
 		public const int FLAG_NO_OPTIONS = 0;
-		public static string PublisherId { get; private set; }
-
-		public static void Start(string publisherId, int options) { PublisherId = publisherId; }
+		public static void Start(string publisherId, int options) { }
 	}
 
 	public static class HZIncentivizedAd
@@ -16,7 +14,6 @@ namespace Heyzap
 
 		static AdDisplayListener listener;
 		static bool available;
-		public static int ShownCount { get; private set; }
 
 		public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
 		public static void Fetch() { available = true; }
@@ -25,7 +22,6 @@ namespace Heyzap
 		public static void Show()
 		{
 			string state = available ? "incentivized_result_complete" : "failed";
-			if (available) ShownCount++;
 			available = false;
 			if (listener != null) listener(state, "default");
 		}
@@ -44,23 +40,8 @@ namespace Heyzap
 
 	public static class HZBannerAd
 	{
-		public static bool Created { get; private set; }
-		public static bool Showing { get; private set; }
-		public static HZBannerShowOptions Options { get; private set; }
-
-		public static void ShowWithOptions(HZBannerShowOptions options)
-		{
-			Options = options;
-			Created = true;
-			Showing = true;
-		}
-
-		public static void Hide() { Showing = false; }
-
-		public static void Destroy()
-		{
-			Showing = false;
-			Created = false;
-		}
+		public static void ShowWithOptions(HZBannerShowOptions options) { }
+		public static void Hide() { }
+		public static void Destroy() { }
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for GooglePlayGames (sign-in service plugin): records that it was set up and
-// activated; UnityEngine.Social does the signing in.
+// Stand-in for GooglePlayGames (sign-in service plugin): setting up and activating it does nothing;
+// UnityEngine.Social does the signing in.
 using GooglePlayGames.BasicApi;
 
 namespace GooglePlayGames.BasicApi
@@ -18,11 +18,9 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform
 	{
 		public static bool DebugLogEnabled;
-		public static bool Initialized { get; private set; }
-		public static bool Activated { get; private set; }
 
-		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { Initialized = true; }
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
 
-		public static void Activate() { Activated = true; }
+		public static void Activate() { }
 	}
 }

@@ -165,7 +165,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Parameters plus plain clips: AddClip(name, length, events). The first clip added is the default state:
 	/// it plays from the start each time the Animator becomes enabled (its object activated). A clip named
-	/// like a parameter plays when SetBool(name, true) or SetTrigger(name) is called. A playing clip advances
+	/// like a parameter plays when SetBool(name, true) is called. A playing clip advances
 	/// by scaled time each frame and, once past each event's time, calls that method by name on the
 	/// MonoBehaviours of the Animator's GameObject.
 	/// </summary>
@@ -194,7 +194,6 @@ namespace UnityEngine
 			bools[name] = value;
 			if (value) Play(name);
 		}
-		public void SetTrigger(string name) => Play(name);
 
 		void Play(string name)
 		{

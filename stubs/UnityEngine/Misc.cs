@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) => Console.WriteLine(message);
 		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 		public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
 	}
 
@@ -84,7 +83,7 @@ namespace UnityEngine
 		static string path = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
 		static Dictionary<string, object> prefs;
 
-		/// <summary>The one file the prefs are kept in (JSON: {"string":{..},"int":{..},"float":{..}}); setting it drops what was loaded.</summary>
+		/// <summary>The one file the prefs are kept in (JSON: {"string":{..},"float":{..}}); setting it drops what was loaded.</summary>
 		public static string FilePath { get => path; set { path = value; prefs = null; } }
 		internal static void Reload() => prefs = null;
 
@@ -98,7 +97,7 @@ namespace UnityEngine
 				var file = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, JsonElement>>>(File.ReadAllText(path));
 				foreach (var (kind, entries) in file)
 					foreach (var (k, v) in entries)
-						prefs[k] = kind == "int" ? v.GetInt32() : kind == "float" ? v.GetSingle() : v.GetString();
+						prefs[k] = kind == "float" ? v.GetSingle() : v.GetString();
 				return prefs;
 			}
 		}
@@ -106,17 +105,14 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => Prefs.Remove(key);
-		public static void DeleteAll() => Prefs.Clear();
 		public static void SetString(string key, string value) => Prefs[key] = value ?? "";
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-		public static void SetInt(string key, int value) => Prefs[key] = value;
-		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 		public static void SetFloat(string key, float value) => Prefs[key] = value;
 		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
 		public static void Save()
 		{
-			var file = new Dictionary<string, Dictionary<string, object>> { ["string"] = new(), ["int"] = new(), ["float"] = new() };
-			foreach (var (k, v) in Prefs) file[v is int ? "int" : v is float ? "float" : "string"][k] = v;
+			var file = new Dictionary<string, Dictionary<string, object>> { ["string"] = new(), ["float"] = new() };
+			foreach (var (k, v) in Prefs) file[v is float ? "float" : "string"][k] = v;
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
 			File.WriteAllText(path, JsonSerializer.Serialize(file));
 		}
@@ -217,7 +213,6 @@ namespace UnityEngine
 		class Key { public bool down; public int downFrame = -1, upFrame = -1; }
 		static readonly Dictionary<object, Key> keys = new Dictionary<object, Key>();
 		public static Vector3 mousePosition { get; set; }
-		public static int touchCount => 0;
 
 		static Key Of(object k) => keys.TryGetValue(k, out var s) ? s : keys[k] = new Key();
 		static void Set(object k, bool down)
@@ -231,12 +226,9 @@ namespace UnityEngine
 
 		public static void SetMouseButton(int button, bool down) => Set(button, down);
 		public static void SetKey(KeyCode key, bool down) => Set(key, down);
-		public static bool GetMouseButton(int button) => Of(button).down;
 		public static bool GetMouseButtonDown(int button) => Of(button).downFrame == Time.frameCount;
 		public static bool GetMouseButtonUp(int button) => Of(button).upFrame == Time.frameCount;
-		public static bool GetKey(KeyCode key) => Of(key).down;
 		public static bool GetKeyDown(KeyCode key) => Of(key).downFrame == Time.frameCount;
-		public static bool GetKeyUp(KeyCode key) => Of(key).upFrame == Time.frameCount;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
