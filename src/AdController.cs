@@ -136,10 +136,12 @@ public class AdController : MonoBehaviour {
         }
         if (adState.Equals("incentivized_result_incomplete"))
         {
+            StartCoroutine(WaitASecond());
             WaitForNewAd();
         }
         if (adState.Equals("failed"))
         {
+            StartCoroutine(WaitASecond());
             WaitForNewAd();
         }
         if (adState.Equals("fetch_failed"))

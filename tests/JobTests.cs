@@ -392,6 +392,22 @@ public class JobTests : GameTest
 		double reward = StatsController.Instance.Stats.RPEarnedFromAds;
 		Assert.InRange(reward, 130 * 15 * 5, 160 * 20 * 5);
 		Assert.Equal(reward, Money.researchPoints, 6);
+
+		// A skipped video pays nothing, and time away still pays afterwards.
+		Run("tap Garage; wait 2; click CarUpgradesButtonNormal; click FTires");
+		Heyzap.HZIncentivizedAd.skip = true;
+		try
+		{
+			Until(() => UI.AdOffer.activeSelf, 70);
+			Run("click AdOffer; wait 4");
+			Assert.Equal("", Dialog);
+			Run("pause; wait 5; resume");
+			Assert.Contains("WELCOME BACK", Dialog);
+		}
+		finally
+		{
+			Heyzap.HZIncentivizedAd.skip = false;
+		}
 	}
 
 	[Fact]

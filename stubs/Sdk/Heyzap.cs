@@ -1,5 +1,6 @@
 // Stand-in for Heyzap (ad service): Fetch makes a rewarded video available, Show plays it at once
-// and reports the result to the display listener; the banner shows nothing.
+// and reports the result to the display listener (skipped while a test sets skip); the banner
+// shows nothing.
 namespace Heyzap
 {
 	public static class HeyzapAds
@@ -14,6 +15,7 @@ namespace Heyzap
 
 		static AdDisplayListener listener;
 		static bool available;
+		public static bool skip;
 
 		public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
 		public static void Fetch() { available = true; }
@@ -21,7 +23,7 @@ namespace Heyzap
 
 		public static void Show()
 		{
-			string state = available ? "incentivized_result_complete" : "failed";
+			string state = !available ? "failed" : skip ? "incentivized_result_incomplete" : "incentivized_result_complete";
 			available = false;
 			if (listener != null) listener(state, "default");
 		}
