@@ -240,7 +240,7 @@ public class CarMoveController : MonoBehaviour
                     gettingBack = false;
                 }
                 else if (activePath == ActivePath.DriveFromRacePath) {
-                    transform.position = driveToDynoPoints[0].transform.position;
+                    transform.position = driveToRacetrackPoints[0].transform.position;
                     GameController.Instance.gameState = GameState.None;
                     StopRotating();
                     lastRoutine = StartCoroutine(Rotate(garageRotation));
