@@ -120,7 +120,7 @@ public class GameServicesController : MonoBehaviour {
 	public void ReportRPScore () {
 		// Leaderboards store the cube root of the total, so 1e12 RP is posted as 10000 and the
 		// long stays small.
-		float score = Mathf.Pow((float)StatsController.Instance.Stats.totalRPEarned , 0.33333334f);
+		double score = System.Math.Pow(StatsController.Instance.Stats.totalRPEarned , 0.33333334f);
 		if (authenticated) {
 			Social.ReportScore ((long)score, "LEADERBOARD_RESEARCH_POINTS_ID", (bool success) => {
 				LoadAchievements ();
@@ -130,7 +130,7 @@ public class GameServicesController : MonoBehaviour {
 
 	public void ReportMoneyScore ()
 	{
-		float score = Mathf.Pow((float)StatsController.Instance.Stats.totalMoneyEarned , 0.33333334f);
+		double score = System.Math.Pow(StatsController.Instance.Stats.totalMoneyEarned , 0.33333334f);
 		if (authenticated) {
 			Social.ReportScore ((long)score, "LEADERBOARD_MONEY_ID", (bool success) => {
 				LoadAchievements ();

@@ -462,6 +462,11 @@ public class JobTests : GameTest
 		string shown = Run("click AchievementsButton; click LeaderboardsButton");
 		Assert.Contains("ACHIEVEMENT_SPROUT_ID 100%", shown);
 		Assert.Contains("LEADERBOARD_RESEARCH_POINTS_ID 100", shown);
+
+		// Totals beyond a float's range still post their cube root.
+		StatsController.Instance.Stats.totalRPEarned = 1e39;
+		Run("pause; resume");
+		Assert.InRange(Social.Scores["LEADERBOARD_RESEARCH_POINTS_ID"], 9_990_000_000_000, 10_010_000_000_000);
 	}
 
 	[Fact]
