@@ -212,9 +212,10 @@ public class LanguageController : MonoBehaviour {
             // below; subscribing after would leave them null until the next change.
             LM.OnChangeLanguage += OnLanguageChange;
             string key = string.Empty;
-            // The device culture is used only when SmartLocalization reports a supported one and
-            // startWithDefaultLanguage is off; otherwise defaultLanguage is loaded.
-            if (LM.GetDeviceCultureIfSupported().languageCode != null && !startWithDefaultLanguage)
+            // The device culture is used only when SmartLocalization reports a supported one (an
+            // unsupported one comes back null) and startWithDefaultLanguage is off; otherwise
+            // defaultLanguage is loaded.
+            if (LM.GetDeviceCultureIfSupported() != null && !startWithDefaultLanguage)
             {
                 key = LM.GetDeviceCultureIfSupported().languageCode;
             }

@@ -357,6 +357,12 @@ public class JobTests : GameTest
 	[Fact]
 	public void NineLanguagesSwitchTheTextsAndTheChosenOneIsKept()
 	{
+		// The device's language is not among the nine, so a new game starts in the default one.
+		session = new Session();
+		LanguageController.Instance.defaultLanguage = "de";
+		Run("wait 1");
+		Assert.Equal("Deutsch", LanguageController.Instance.currentLanguage.text);
+
 		Open();
 		var language = LanguageController.Instance;
 		var help = new System.Collections.Generic.Dictionary<string, string>();

@@ -61,9 +61,9 @@ namespace SmartLocalization
 
 		public SmartCultureInfo GetDeviceCultureIfSupported()
 		{
-			// LanguageController reads languageCode at once: an unsupported culture has none.
+			// An unsupported device culture is reported as null.
 			string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-			return new SmartCultureInfo { languageCode = Resources.Load<TextAsset>(Folder + code) == null ? null : code };
+			return Resources.Load<TextAsset>(Folder + code) == null ? null : new SmartCultureInfo { languageCode = code };
 		}
 	}
 }

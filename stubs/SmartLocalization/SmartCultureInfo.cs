@@ -1,5 +1,5 @@
-// Stand-in for SmartLocalization's SmartCultureInfo: the language code of the device culture,
-// null when the culture is unsupported.
+// Stand-in for SmartLocalization's SmartCultureInfo: the language code of a supported device
+// culture.
 namespace SmartLocalization
 {
 	public class SmartCultureInfo
