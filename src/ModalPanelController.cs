@@ -129,10 +129,10 @@ public class ModalPanelController : MonoBehaviour
 
 	private void OnBackButtonPressed()
 	{
-		if (modalPanelObject.activeSelf)
+		// Back acts as No only while the No button is shown; a hidden one may still hold an
+		// earlier dialog's listeners.
+		if (modalPanelObject.activeSelf && noButtonBackground.activeSelf)
 		{
-			// Back acts as No even when the No button is hidden, running whatever listeners it
-			// still holds.
 			noButton.onClick.Invoke();
 		}
 	}
