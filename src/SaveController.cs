@@ -2,6 +2,7 @@ using GameDevWare.Serialization;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -177,7 +178,7 @@ public class SaveController : MonoBehaviour
             sc.FoundSteam = SteamClickHandle.Instance.foundSteam;
             // This timestamp decides which slot Load picks and how much offline income is granted,
             // so it must be written on every save.
-            sc.DateString = DateTime.Now.ToString();
+            sc.DateString = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 
             sc.Stats = StatsController.Instance.Stats;
 
@@ -276,10 +277,9 @@ public class SaveController : MonoBehaviour
             } else if (notNullSaveClasses > 1)
             {
                 // When more than one slot holds a save, the one with the latest DateString wins,
-                // whether it is manual or automatic. DateString is written with
-                // DateTime.Now.ToString() and read back with DateTime.Parse, so both use the
-                // current culture's date format.
-                sc = ress.Where(s => s != null).OrderByDescending(s => DateTime.Parse(s.DateString)).FirstOrDefault();
+                // whether it is manual or automatic. DateString is written and read back in the
+                // invariant culture's date format, so a change of device culture keeps it readable.
+                sc = ress.Where(s => s != null).OrderByDescending(s => DateTime.Parse(s.DateString, CultureInfo.InvariantCulture)).FirstOrDefault();
             } else if (notNullSaveClasses < 1)
             {
                 newGame = true;
@@ -1456,7 +1456,7 @@ public class SaveController : MonoBehaviour
         loadedEverything = true;
         if (!newGame)
         {
-            DateTime lastSave = DateTime.Parse(sc.DateString);            
+            DateTime lastSave = DateTime.Parse(sc.DateString, CultureInfo.InvariantCulture);            
             // A save from the same calendar day leaves the streak untouched. A save from exactly
             // the previous calendar day turns on the daily reward. Anything older resets the
             // streak to 1. Comparing Year and DayOfYear, rather than subtracting timestamps, means

@@ -284,6 +284,15 @@ public class JobTests : GameTest
 		Assert.InRange(Money.researchPoints - rp, 1e6, 1e6 + 2);
 		Assert.Equal(2, Game.noOfDaysInARow);
 		Assert.False(Game.everyDayBonus.activeSelf);
+
+		// A save made on a German phone loads after the phone is switched to US English.
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		rp = Money.researchPoints;
+		Run("quit");
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+		Open("");
+		Assert.InRange(Money.researchPoints, rp, rp + 10);
+		Assert.Equal(2, Game.noOfDaysInARow);
 	}
 
 	[Fact]
