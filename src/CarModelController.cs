@@ -326,6 +326,10 @@ public class CarModelController : MonoBehaviour
 				rightGo = RearWingModelR;
 				d = new Vector3(0, -magnitude * 1.5f);
 				break;
+			case Parts.Aerodynamics:
+				leftGo = rightGo = BodyModelR;
+				d = new Vector3(0, -magnitude);
+				break;
 		}
 
 		// The reverse move subtracts the same offset. For FrontTires, d is (-50, 0) and u is (50,
