@@ -173,7 +173,7 @@ public class ClickHandle : MonoBehaviour
 
             AnimationController.Instance.HideBuildingPanel(building);
 
-            StartCoroutine(Fade(false));
+            StartCoroutine("Fade", false);
         }
     }
 
@@ -223,7 +223,7 @@ public class ClickHandle : MonoBehaviour
             }
 
             StopCoroutine("Fade");
-            StartCoroutine(Fade(false));
+            StartCoroutine("Fade", false);
         }
 
         if (TutorialController.Instance.showTutorial)
@@ -271,10 +271,10 @@ public class ClickHandle : MonoBehaviour
             // turns it back on.
             thisBoxCollider.enabled = false;
 
-            // StopCoroutine by name only stops coroutines started by that name, so it does not
-            // stop Fade coroutines started through the method call below.
+            // StopCoroutine by name only stops coroutines started by that name, so every Fade is
+            // started by name.
             StopCoroutine("Fade");
-            StartCoroutine(Fade(true));
+            StartCoroutine("Fade", true);
         }
     }
 
