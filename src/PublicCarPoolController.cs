@@ -132,6 +132,7 @@ public class PublicCarPoolController : MonoBehaviour
 
 				// Set speed
 				car.speed = new Vector3(UnityEngine.Random.Range(speedMin, speedMax), 0, 0);
+				car.slowDown = false;
 				car.gameObject.SetActive(true);
 
 				// Set next lane
