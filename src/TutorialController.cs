@@ -406,10 +406,9 @@ public class TutorialController : MonoBehaviour
 					bool giveReward = !garageRewardUsed;
 					action = delegate {
 						ShowHand.SetActive(false);
+						SetHandPosition(Camera.main.WorldToScreenPoint(StatsController.Instance.carRight.transform.position));
 						if (giveReward)
 						{
-							SetHandPosition(Camera.main.WorldToScreenPoint(StatsController.Instance.carRight.transform.position));
-
 							// The floating gain pays the 400 when it lands, so it is paid once.
 							UIController.Instance.PlusTexts.GetObject(new Vector2(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2), 400, true);
 						}
