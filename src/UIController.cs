@@ -488,22 +488,22 @@ public class UIController : MonoBehaviour {
 
     public void FlashResearchPointsText()
     {
-        // StopCoroutine by name only stops coroutines started by name. These are started from an
-        // IEnumerator, so a flash already running may keep going alongside the new one.
+        // StopCoroutine by name only stops coroutines started by name, so a flash already running
+        // is stopped before the new one starts.
         StopCoroutine("FlashRP");
-        StartCoroutine(FlashRP());
+        StartCoroutine("FlashRP");
     }
 
     public void FlashMoneyText()
     {
         StopCoroutine("FlashMoney");
-        StartCoroutine(FlashMoney());
+        StartCoroutine("FlashMoney");
     }
 
     public void FlashProgressBarFill()
     {
         StopCoroutine("FlashProgressBar");
-        StartCoroutine(FlashProgressBar());
+        StartCoroutine("FlashProgressBar");
     }
 
     /// <summary>
