@@ -507,14 +507,14 @@ public class UIController : MonoBehaviour {
     }
 
     /// <summary>
-    /// A 20-frame flash. Frames 0 to 9 blend from white toward flashColor, and frames 10 to 19
-    /// blend back, ending one step short of pure white.
+    /// A 21-frame flash. Frames 0 to 9 blend from white toward flashColor, and frames 10 to 20
+    /// blend back, ending at pure white.
     /// </summary>
     private IEnumerator FlashProgressBar()
     {
         float total = 20.0f;
 
-        for (int i = 0; i < total; i++)
+        for (int i = 0; i <= total; i++)
         {
             if (i < total / 2)
             {
@@ -538,7 +538,7 @@ public class UIController : MonoBehaviour {
     {
         float total = 20.0f;
 
-        for (int i = 0; i < total; i++)
+        for (int i = 0; i <= total; i++)
         {
             if (i < total / 2)
             {
@@ -558,7 +558,7 @@ public class UIController : MonoBehaviour {
     {
         float total = 20.0f;
 
-        for (int i = 0; i < total; i++)
+        for (int i = 0; i <= total; i++)
         {
             if (i < total / 2)
             {
