@@ -52,7 +52,7 @@ public static class Extensions
 		string ret = hours ? h.ToString () + "H " : string.Empty;
 		ret += minutes ? (m<10?"0":string.Empty)+m.ToString () + ":" : string.Empty;
 		ret += seconds ? (s < 10 ? "0" : string.Empty) + s.ToString () + (miliseconds ? "." : string.Empty) : string.Empty;
-		ret += miliseconds ? (ns < 100 ? "0" : string.Empty) + (ns < 10 ? "0" : string.Empty) + string.Format ("{0:0}", ns) : string.Empty;
+		ret += miliseconds ? string.Format ("{0:000}", Math.Min (ns, 999)) : string.Empty;
 		return ret;
 	}
 
