@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -286,10 +287,10 @@ public class JobTests : GameTest
 		Assert.False(Game.everyDayBonus.activeSelf);
 
 		// A save made on a German phone loads after the phone is switched to US English.
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		rp = Money.researchPoints;
 		Run("quit");
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Open("");
 		Assert.InRange(Money.researchPoints, rp, rp + 10);
 		Assert.Equal(2, Game.noOfDaysInARow);
