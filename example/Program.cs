@@ -1,4 +1,4 @@
-// The start, part two: runs the frames and passes the player's typed input on to the game, as a
+// The start: runs the frames and passes the player's typed input on to the game, as a
 // phone would: taps through the camera onto the objects, clicks on buttons, the back key, pauses.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
-// The start, part one (GAPS section 5): builds in code the scene Unity would load. One object per
-// controller (GameController's first), every empty object field of the game's scripts filled with
-// a blank object of its type, then the values, objects and button bindings a scene would hold.
+// Builds in code the scene Unity would load: one object per controller (GameController's first),
+// every empty object field of the game's scripts filled with a blank object of its type, then the
+// values, objects and button bindings a scene would hold.
 using System;
 using System.Collections.Generic;
 using System.Linq;
