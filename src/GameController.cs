@@ -107,7 +107,7 @@ public class GameController : MonoBehaviour {
 		get {
 			// Goal grows 1.88x per successful drive: 700000 at 0 drives, about 1316000 at 1, about
 			// 2474000 at 2.
-			return 700000 * Math.Pow (1.88f, noOfSuccessfulDrives);
+			return Constants.FIRST_DRIVE_GOAL * Math.Pow (Constants.DRIVE_GOAL_MULTIPLIER, noOfSuccessfulDrives);
 		}
 	}
 	public double DriveCost {
@@ -117,7 +117,7 @@ public class GameController : MonoBehaviour {
 			}
 			// Cost grows 1.87x per successful drive, slightly slower than the goal: 40000, then
 			// about 74800.
-			double driveCost = 40000 * Math.Pow (1.87f, noOfSuccessfulDrives);
+			double driveCost = Constants.FIRST_DRIVE_COST * Math.Pow (Constants.DRIVE_COST_MILTIPLIER, noOfSuccessfulDrives);
 			return driveCost;
 		}
 	}
@@ -132,7 +132,7 @@ public class GameController : MonoBehaviour {
 		get {
 			// resetBonus is the product of every single reset bonus taken so far, so it compounds
 			// across resets.
-			return Math.Pow(1.87f , noOfSuccessfulDrives) * 2300000 * Instance.resetBonus* IAPController.Instance.EarningsBonus ;
+			return Math.Pow(Constants.DRIVE_PRIZE_MULTIPLIER , noOfSuccessfulDrives) * Constants.FIRST_DRIVE_PRIZE * Instance.resetBonus* IAPController.Instance.EarningsBonus ;
 		}
 	}
 	public float DriveOfferWait {
@@ -449,8 +449,8 @@ public class GameController : MonoBehaviour {
 	}
 
 	IEnumerator WaitForTutorialToEnd () {
-		// Continues the countdown once the tutorial passes step 34 or is turned off.
-		while (TutorialController.Instance.showTutorial && TutorialController.Instance.currentStep < (TutorialSteps) 34) {
+		// Continues the countdown once the tutorial reaches the Drive step or is turned off.
+		while (TutorialController.Instance.showTutorial && TutorialController.Instance.currentStep < TutorialSteps.Drive) {
 			yield return null;
 		}
 		StartCountdown ();

@@ -42,9 +42,9 @@ public class Sponsor
 
             for (int i = 0; i < _level; i++)
             {
-                // 1.03f is a float, so the growth factor carries float rounding; SingleMPS uses
-                // the same form so both stay consistent.
-                total += Math.Round(BaseMPS * Math.Pow(1.03f, i) * Multiplier);
+                // MPS_MULTIPLIER is a float, so the growth factor carries float rounding;
+                // SingleMPS uses the same form so both stay consistent.
+                total += Math.Round(BaseMPS * Math.Pow(Constants.MPS_MULTIPLIER, i) * Multiplier);
             }
 
             return total;
@@ -69,7 +69,7 @@ public class Sponsor
         {
             // Each level makes the next one 25% dearer. Example: BaseCost 100 at level 2 costs
             // round(156.25) = 156.
-            return Math.Round(BaseCost * Math.Pow(1.25, _level));
+            return Math.Round(BaseCost * Math.Pow(Constants.RP_COST_MULTIPLIER, _level));
         }
     }
 
@@ -77,7 +77,7 @@ public class Sponsor
     {
         get
         {
-            return Math.Round(BaseMPS * Math.Pow(1.03f, _level) * Multiplier);
+            return Math.Round(BaseMPS * Math.Pow(Constants.MPS_MULTIPLIER, _level) * Multiplier);
         }
     }
 

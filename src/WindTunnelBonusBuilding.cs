@@ -8,7 +8,7 @@ public class WindTunnelBonusBuilding : Building
 		get
 		{
             // Compounds 2% per level. Example: level 3 gives 1.02^3, about 1.0612.
-            return (float)Math.Pow(1f+0.02f, Level);
+            return (float)Math.Pow(Constants.BONUS_MULTIPLIER, Level);
 		}
 	}
 
@@ -18,7 +18,7 @@ public class WindTunnelBonusBuilding : Building
 		{
             // Each level costs 20% more than the previous one, with no rounding unlike
             // Sponsor.CurrentCost.
-            return BaseCost * Math.Pow(1.2f, _level);
+            return BaseCost * Math.Pow(Constants.BONUS_COST_MULTIPLIER, _level);
 		}
 	}
 
@@ -26,7 +26,7 @@ public class WindTunnelBonusBuilding : Building
     {
         get
         {
-            return 0.01999998f;
+            return Constants.BONUS_MULTIPLIER - 1f;
         }
     }
 
