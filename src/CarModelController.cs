@@ -345,18 +345,18 @@ public class CarModelController : MonoBehaviour
 	{
 		// Paths use the temporary paint number while tempPaintJob is set, so a paint preview
 		// recolours the car without changing the saved paintJobNumber.
-		string mat = $"{"Models/F1/"}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
-			 $"{"Materials/"}{"Front Wing Model"} {1.ToString()}";
+		string mat = $"{Constants.F1_MODELS_PATH}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
+			 $"{Constants.MATERIALS_PATH}{Constants.FRONT_WING_NAME} 1";
 		FWing1R.GetComponent<MeshRenderer>().material = Resources.Load<Material>(mat);
 		FWing1L.GetComponent<MeshRenderer>().material = Resources.Load<Material>(mat);
 
-		mat = $"{"Models/F1/"}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
-			 $"{"Materials/"}{"Front Wing Model"} {6.ToString()}";
+		mat = $"{Constants.F1_MODELS_PATH}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
+			 $"{Constants.MATERIALS_PATH}{Constants.FRONT_WING_NAME} 6";
 		FWing6R.GetComponent<MeshRenderer>().material = Resources.Load<Material>(mat);
 		FWing6L.GetComponent<MeshRenderer>().material = Resources.Load<Material>(mat);
 
-		mat = $"{"Models/Buildings/"}{"Garage/"}" +
-			 $"{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/{"Material"}";
+		mat = $"{Constants.BUILDINGS_MODELS_PATH}{Constants.GARAGE_PATH}" +
+			 $"{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/{Constants.MATERIAL_NAME}";
 		Material garageMat = Resources.Load<Material>(mat);
 		// Every entry in GarageParts needs a MeshRenderer. All of them share the one loaded
 		// material.
@@ -369,9 +369,9 @@ public class CarModelController : MonoBehaviour
 	private void SetFrontTiresModel(Part part, bool prevMat = false)
 	{
 		// Tire materials do not depend on the paint job, so this path has no paint number.
-		string materialPath = "Models/F1/" +
-							  "Materials/" +
-							  "Tire Model" 
+		string materialPath = Constants.F1_MODELS_PATH +
+							  Constants.MATERIALS_PATH +
+							  Constants.TIRE_NAME 
 							  + " " + ((part.GetModelNumber(-1)) - (prevMat ? 1 : 0)).ToString();
 
 		Material fTiresMat = Resources.Load<Material>(materialPath);
@@ -383,8 +383,8 @@ public class CarModelController : MonoBehaviour
 
 	private void SetFrontSuspensionModel(Part part, bool prevMod = false)
 	{
-		string modelPath = "Models/F1/" +
-							  "Front Suspension Model" 
+		string modelPath = Constants.F1_MODELS_PATH +
+							  Constants.FRONT_SUSPENSION_NAME 
 							  + " " + ((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString();
 
 		// This assumes the loaded prefab exists and has a MeshFilter. A missing path gives null
@@ -398,9 +398,9 @@ public class CarModelController : MonoBehaviour
 
 	private void SetRearTiresModel(Part part, bool prevMat = false)
 	{
-		string materialPath = "Models/F1/" +
-							  "Materials/" +
-							  "Tire Model"
+		string materialPath = Constants.F1_MODELS_PATH +
+							  Constants.MATERIALS_PATH +
+							  Constants.TIRE_NAME
 							  + " " + ((part.GetModelNumber(-1)) - (prevMat ? 1 : 0)).ToString();
 
 		Material rTiresMat = Resources.Load<Material>(materialPath);
@@ -412,8 +412,8 @@ public class CarModelController : MonoBehaviour
 
 	private void SetRearSuspensionModel(Part part, bool prevMod = false)
 	{
-		string modelPath = "Models/F1/" +
-							  "Rear Suspension Model" 
+		string modelPath = Constants.F1_MODELS_PATH +
+							  Constants.REAR_SUSPENSION_NAME 
 							  + " " + ((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString();
 
 		Mesh rSuspensionMesh = Resources.Load<GameObject>(modelPath).GetComponentInChildren<MeshFilter>().sharedMesh;
@@ -425,11 +425,11 @@ public class CarModelController : MonoBehaviour
 
 	private void SetFrontWingModel(Part part, bool prevMod = false)
 	{
-		string modelPath = "Models/F1/" +
-							  "Front Wing Model" 
+		string modelPath = Constants.F1_MODELS_PATH +
+							  Constants.FRONT_WING_NAME 
 							  + " " + ((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString();
-		string materialPath = $"{"Models/F1/"}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
-			 $"{"Materials/"}{"Front Wing Model"} {((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString()}";
+		string materialPath = $"{Constants.F1_MODELS_PATH}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
+			 $"{Constants.MATERIALS_PATH}{Constants.FRONT_WING_NAME} {((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString()}";
 
 		Mesh fWingMesh = Resources.Load<GameObject>(modelPath).GetComponentInChildren<MeshFilter>().sharedMesh;
 		Material fWingMat = Resources.Load<Material>(materialPath);
@@ -446,11 +446,11 @@ public class CarModelController : MonoBehaviour
 
 	private void SetRearWingModel(Part part, bool prevMod = false)
 	{
-		string modelPath = "Models/F1/" +
-							  "Rear Wing Model" 
+		string modelPath = Constants.F1_MODELS_PATH +
+							  Constants.REAR_WING_NAME 
 							  + " " + ((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString();
-		string materialPath = $"{"Models/F1/"}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
-			 $"{"Materials/"}{"Rear Wing Model"} {((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString()}";
+		string materialPath = $"{Constants.F1_MODELS_PATH}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
+			 $"{Constants.MATERIALS_PATH}{Constants.REAR_WING_NAME} {((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString()}";
 
 		Mesh rWingMesh = Resources.Load<GameObject>(modelPath).GetComponentInChildren<MeshFilter>().sharedMesh;
 		Material rWingMat = Resources.Load<Material>(materialPath);
@@ -463,12 +463,12 @@ public class CarModelController : MonoBehaviour
 
 	private void SetBodyModel(Part part, bool prevMod = false)
 	{
-		string modelPath = "Models/F1/" +
-							  "Body Model" 
+		string modelPath = Constants.F1_MODELS_PATH +
+							  Constants.BODY_NAME 
 							  + " " + ((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString();
 
-		string materialPath = $"{"Models/F1/"}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
-			 $"{"Materials/"}{"Body Model"} {((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString()}";
+		string materialPath = $"{Constants.F1_MODELS_PATH}{(StateController.Instance.tempPaintJob ? StateController.Instance.tempPaintJobNumber.ToString() : StateController.Instance.paintJobNumber.ToString())}/" +
+			 $"{Constants.MATERIALS_PATH}{Constants.BODY_NAME} {((part.GetModelNumber(-1)) - (prevMod ? 1 : 0)).ToString()}";
 
 		Mesh bodyMesh = Resources.Load<GameObject>(modelPath).GetComponentInChildren<MeshFilter>().sharedMesh;
 		Material bodyMat = Resources.Load<Material>(materialPath);
