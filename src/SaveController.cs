@@ -679,7 +679,7 @@ public class SaveController : MonoBehaviour
         StateController.Instance.PaintGarage = new PaintGarageBonusBuilding()
         {
             Type = Buildings.Paint,
-            ResourcesName = "Paint Garage Model",
+            ResourcesName = Constants.PAINT_GARAGE_NAME,
             BaseCost = 500000,
             CostInRP = false
 
@@ -694,7 +694,7 @@ public class SaveController : MonoBehaviour
         StateController.Instance.WindTunnel = new WindTunnelBonusBuilding()
         {
             Type = Buildings.Aero,
-            ResourcesName = "Wind Tunnel Model",
+            ResourcesName = Constants.WIND_TUNNEL_NAME,
             BaseCost = 1000000,
             CostInRP = false
 
@@ -707,7 +707,7 @@ public class SaveController : MonoBehaviour
         StateController.Instance.Dyno = new DynoBuilding()
         {
             Type = Buildings.Dyno,
-            ResourcesName = "Dyno Garage Model",
+            ResourcesName = Constants.DYNO_GARAGE_NAME,
             BaseCost = 200000,
             CostInRP = false
 
@@ -720,7 +720,7 @@ public class SaveController : MonoBehaviour
         StateController.Instance.Office = new OfficeBuilding()
         {
             Type = Buildings.Office,
-            ResourcesName = "Office Model",
+            ResourcesName = Constants.OFFICE_NAME,
             BaseCost = 25000,
             CostInRP = true
 
@@ -732,7 +732,7 @@ public class SaveController : MonoBehaviour
         StateController.Instance.Garage = new GarageBuilding()
         {
             Type = Buildings.Garage,
-            ResourcesName = "Garage Model",
+            ResourcesName = Constants.GARAGE_NAME,
             BaseRPPT = 5,
             BaseCost = 900,
             CostInRP = true
@@ -750,7 +750,7 @@ public class SaveController : MonoBehaviour
             StateController.Instance.FTires = new Part
             {
                 Type = Parts.FrontTires,
-                ResourcesName = "Tire Model",
+                ResourcesName = Constants.TIRE_NAME,
                 BaseCost = 450,
                 BaseRPPS = 1
             };
@@ -761,7 +761,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.FrontSuspension,
-                ResourcesName = "Front Suspension Model",
+                ResourcesName = Constants.FRONT_SUSPENSION_NAME,
                 BaseCost = 3780,
                 BaseRPPS = 8
             };
@@ -772,7 +772,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Steering,
-                ResourcesName = "Steering Model",
+                ResourcesName = Constants.STEERING_NAME,
                 BaseCost = 36280,
                 BaseRPPS = 75
             };
@@ -785,7 +785,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Exhaust,
-                ResourcesName = "Exhaust Model",
+                ResourcesName = Constants.EXHAUST_NAME,
                 BaseCost = 402790,
                 BaseRPPS = 691
             };
@@ -797,7 +797,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.RearSuspension,
-                ResourcesName = "Rear Suspension Model",
+                ResourcesName = Constants.REAR_SUSPENSION_NAME,
                 BaseCost = 5.23e6,
                 BaseRPPS = 7600
             };
@@ -809,7 +809,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Electronics,
-                ResourcesName = "Electronics Model",
+                ResourcesName = Constants.ELECTRONICS_NAME,
                 BaseCost = 78540000,
                 BaseRPPS = 91240
             };
@@ -821,7 +821,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.RearTires,
-                ResourcesName = "Tire Model",
+                ResourcesName = Constants.TIRE_NAME,
                 BaseCost = 1.33e9,
                 BaseRPPS = 1.18e6
             };
@@ -833,7 +833,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Cooling,
-                ResourcesName = "Cooling Model",
+                ResourcesName = Constants.COOLING_NAME,
                 BaseCost = 2.67e10,
                 BaseRPPS = 1.66e7
             };
@@ -845,7 +845,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Chasis,
-                ResourcesName = "Chasis Model",
+                ResourcesName = Constants.CHASIS_NAME,
                 BaseCost = 6.1422e11,
                 BaseRPPS = 2.4908e8
             };
@@ -857,7 +857,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.FrontWing,
-                ResourcesName = "Front Wing Model",
+                ResourcesName = Constants.FRONT_WING_NAME,
                 BaseCost = 1.6e13,
                 BaseRPPS = 4e9
             };
@@ -869,7 +869,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Fluids,
-                ResourcesName = "Fluids Model",
+                ResourcesName = Constants.FLUIDS_NAME,
                 BaseCost = 4.7909e14,
                 BaseRPPS = 6.775e10
             };
@@ -881,7 +881,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Brakes,
-                ResourcesName = "Brakes Model",
+                ResourcesName = Constants.BRAKES_NAME,
                 BaseCost = 1.629e16,
                 BaseRPPS = 1.22e12
             };
@@ -893,7 +893,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Gearbox,
-                ResourcesName = "Gearbox Model",
+                ResourcesName = Constants.GEARBOX_NAME,
                 BaseCost = 6.19e17,
                 BaseRPPS = 2.317e13
             };
@@ -906,7 +906,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.RearWing,
-                ResourcesName = "Rear Wing Model",
+                ResourcesName = Constants.REAR_WING_NAME,
                 BaseCost = 2.662e19,
                 BaseRPPS = 4.634e14
             };
@@ -918,7 +918,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.ERS,
-                ResourcesName = "ERS Model",
+                ResourcesName = Constants.ERS_NAME,
                 BaseCost = 1.28e21,
                 BaseRPPS = 9.73e15
             };
@@ -930,7 +930,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Aerodynamics,
-                ResourcesName = "Body Model",
+                ResourcesName = Constants.BODY_NAME,
                 BaseCost = 6.771e22,
                 BaseRPPS = 2.14e17
             };
@@ -942,7 +942,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Engine,
-                ResourcesName = "Engine Model",
+                ResourcesName = Constants.ENGINE_NAME,
                 BaseCost = 4e24,
                 BaseRPPS = 5e18
             };
@@ -954,7 +954,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Turbo,
-                ResourcesName = "Turbo Model",
+                ResourcesName = Constants.TURBO_NAME,
                 BaseCost = 9.999e26,
                 BaseRPPS = 9.999e20
             };
@@ -966,7 +966,7 @@ public class SaveController : MonoBehaviour
             StateController.Instance.FTires = new Part
             {
                 Type = Parts.FrontTires,
-                ResourcesName = "Tire Model",
+                ResourcesName = Constants.TIRE_NAME,
                 BaseCost = 450,
                 BaseRPPS = 1
             };
@@ -977,7 +977,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.FrontSuspension,
-                ResourcesName = "Front Suspension Model",
+                ResourcesName = Constants.FRONT_SUSPENSION_NAME,
                 BaseCost = 3780,
                 BaseRPPS = 8
             };
@@ -988,7 +988,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Steering,
-                ResourcesName = "Steering Model",
+                ResourcesName = Constants.STEERING_NAME,
                 BaseCost = 36280,
                 BaseRPPS = 75
             };
@@ -1001,7 +1001,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Exhaust,
-                ResourcesName = "Exhaust Model",
+                ResourcesName = Constants.EXHAUST_NAME,
                 BaseCost = 402790,
                 BaseRPPS = 691
             };
@@ -1013,7 +1013,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.RearSuspension,
-                ResourcesName = "Rear Suspension Model",
+                ResourcesName = Constants.REAR_SUSPENSION_NAME,
                 BaseCost = 5.23e6,
                 BaseRPPS = 7600
             };
@@ -1025,7 +1025,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Electronics,
-                ResourcesName = "Electronics Model",
+                ResourcesName = Constants.ELECTRONICS_NAME,
                 BaseCost = 78540000,
                 BaseRPPS = 91240
             };
@@ -1037,7 +1037,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.RearTires,
-                ResourcesName = "Tire Model",
+                ResourcesName = Constants.TIRE_NAME,
                 BaseCost = 1.33e9,
                 BaseRPPS = 1.18e6
             };
@@ -1049,7 +1049,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Cooling,
-                ResourcesName = "Cooling Model",
+                ResourcesName = Constants.COOLING_NAME,
                 BaseCost = 2.67e10,
                 BaseRPPS = 1.66e7
             };
@@ -1061,7 +1061,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Chasis,
-                ResourcesName = "Chasis Model",
+                ResourcesName = Constants.CHASIS_NAME,
                 BaseCost = 6.4093e11,
                 BaseRPPS = 2.4908e8
             };
@@ -1073,7 +1073,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.FrontWing,
-                ResourcesName = "Front Wing Model",
+                ResourcesName = Constants.FRONT_WING_NAME,
                 BaseCost = 1.85e13,
                 BaseRPPS = 4e9
             };
@@ -1085,7 +1085,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Fluids,
-                ResourcesName = "Fluids Model",
+                ResourcesName = Constants.FLUIDS_NAME,
                 BaseCost = 6.32e14,
                 BaseRPPS = 6.775e10
             };
@@ -1097,7 +1097,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Brakes,
-                ResourcesName = "Brakes Model",
+                ResourcesName = Constants.BRAKES_NAME,
                 BaseCost = 2.462e16,
                 BaseRPPS = 1.22e12
             };
@@ -1109,7 +1109,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Gearbox,
-                ResourcesName = "Gearbox Model",
+                ResourcesName = Constants.GEARBOX_NAME,
                 BaseCost = 1.109e18,
                 BaseRPPS = 2.317e13
             };
@@ -1122,7 +1122,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.RearWing,
-                ResourcesName = "Rear Wing Model",
+                ResourcesName = Constants.REAR_WING_NAME,
                 BaseCost = 5.767e19,
                 BaseRPPS = 4.634e14
             };
@@ -1134,7 +1134,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.ERS,
-                ResourcesName = "ERS Model",
+                ResourcesName = Constants.ERS_NAME,
                 BaseCost = 3.46e21,
                 BaseRPPS = 9.73e15
             };
@@ -1146,7 +1146,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Aerodynamics,
-                ResourcesName = "Body Model",
+                ResourcesName = Constants.BODY_NAME,
                 BaseCost = 2.4222e23,
                 BaseRPPS = 2.14e17
             };
@@ -1158,7 +1158,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Engine,
-                ResourcesName = "Engine Model",
+                ResourcesName = Constants.ENGINE_NAME,
                 BaseCost = 1.986e25,
                 BaseRPPS = 5e18
             };
@@ -1170,7 +1170,7 @@ public class SaveController : MonoBehaviour
             {
 
                 Type = Parts.Turbo,
-                ResourcesName = "Turbo Model",
+                ResourcesName = Constants.TURBO_NAME,
                 BaseCost = 9.999e27,
                 BaseRPPS = 9.999e20
             };
