@@ -808,7 +808,7 @@ public class UIController : MonoBehaviour {
         // skipping Resources.Load saves work on every level-up.
         if (Time.frameCount < 100 || part.IsThreshold(part.Level + 1) || StateController.Instance.paintingCar)
         {
-            string sprite = string.Empty;
+            string spritePath = string.Empty;
 
             // Aerodynamics and both wings are read from a folder per paint job, so their art
             // follows the car's paint. Other parts use one sprite set whatever the paint.
@@ -816,22 +816,22 @@ public class UIController : MonoBehaviour {
             {
                 // Path example: paint job 2, ResourcesName "Wing", model 3 gives
                 // "Textures/CarParts/2/Wing 3".
-                sprite = string.Format("{0}{1}{2}/{3} {4}", "Textures/", "CarParts/", StateController.Instance.paintJobNumber.ToString(), part.ResourcesName, part.GetModelNumber(part.Level + 1).ToString());
+                spritePath = string.Format("{0}{1}{2}/{3} {4}", Constants.TEXTURES_PATH, Constants.CARPARTS_TEXTURES_PATH, StateController.Instance.paintJobNumber.ToString(), part.ResourcesName, part.GetModelNumber(part.Level + 1).ToString());
             }
             else
             {
                 // Path example: ResourcesName "Engine", model 3 gives "Textures/CarParts/Engine
                 // 3".
-                sprite = string.Format("{0}{1}{2} {3}", "Textures/", "CarParts/", part.ResourcesName, part.GetModelNumber(part.Level + 1).ToString());
+                spritePath = string.Format("{0}{1}{2} {3}", Constants.TEXTURES_PATH, Constants.CARPARTS_TEXTURES_PATH, part.ResourcesName, part.GetModelNumber(part.Level + 1).ToString());
             }
             // The model number is taken for Level + 1, so the image shows the part the next
             // purchase will give.
-            Sprite spriteTemp = Resources.Load<Sprite>(sprite);
+            Sprite sprite = Resources.Load<Sprite>(spritePath);
 
             // If no sprite is found at that path, the image keeps its current sprite.
-            if (spriteTemp != null)
+            if (sprite != null)
             {
-                image.sprite = spriteTemp;
+                image.sprite = sprite;
             }
         }
     }
@@ -914,15 +914,15 @@ public class UIController : MonoBehaviour {
         // the next level reaches a new threshold.
         if (Time.frameCount < 100 || building.IsThreshold(building.Level + 1))
         {
-            string sprite = string.Empty;
+            string spritePath = string.Empty;
 
             // Path example: ResourcesName "Dyno", model 2 gives "Textures/Buildings/Dyno 2".
-            sprite = string.Format("{0}{1}{2} {3}", "Textures/", "Buildings/", building.ResourcesName, building.GetModelNumber(building.Level + 1).ToString());
-            Sprite spriteTemp = Resources.Load<Sprite>(sprite);
+            spritePath = string.Format("{0}{1}{2} {3}", Constants.TEXTURES_PATH, Constants.BUILDINGS_TEXTURES_PATH, building.ResourcesName, building.GetModelNumber(building.Level + 1).ToString());
+            Sprite sprite = Resources.Load<Sprite>(spritePath);
 
-            if (spriteTemp != null)
+            if (sprite != null)
             {
-                image.sprite = spriteTemp;
+                image.sprite = sprite;
             }
         }
     }
