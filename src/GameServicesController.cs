@@ -72,35 +72,35 @@ public class GameServicesController : MonoBehaviour {
 		}
 	}
 	List <string> GetAchievementsIds (AchievementType achievementType, double value) {
-		List <string> researchAchievementIds = new List <string> ();
+		List <string> achievementIds = new List <string> ();
 		switch (achievementType) {
 		case AchievementType.Click:
 			// Thresholds stack: a higher value adds every lower ID too. The list is then filtered.
 			if (value >=  1) {
-				researchAchievementIds.Add("ACHIEVEMENT_BABY_STEPS_ID");
+				achievementIds.Add("ACHIEVEMENT_BABY_STEPS_ID");
 			}
 			if (value >=  10000) {
-				researchAchievementIds.Add("ACHIEVEMENT_MONKEY_CLICK_ID");
+				achievementIds.Add("ACHIEVEMENT_MONKEY_CLICK_ID");
 			}
 			if (value >=  100000) {
-				researchAchievementIds.Add("ACHIEVEMENT_ATTENTION_DEFICIT_ID");
+				achievementIds.Add("ACHIEVEMENT_ATTENTION_DEFICIT_ID");
 			}
 			break;
 		case AchievementType.Score:
 			if (value >= 1000000) {
-				researchAchievementIds.Add("ACHIEVEMENT_SPROUT_ID");
+				achievementIds.Add("ACHIEVEMENT_SPROUT_ID");
 			}
 			if (value >= 1000000000) {
-				researchAchievementIds.Add("ACHIEVEMENT_AMBITIOUS_ID");
+				achievementIds.Add("ACHIEVEMENT_AMBITIOUS_ID");
 			}
 			if (value >= 1000000000000) {
-				researchAchievementIds.Add("ACHIEVEMENT_MILLIONAIRE_ID");
+				achievementIds.Add("ACHIEVEMENT_MILLIONAIRE_ID");
 			}
 			if (value >= 1000000000000000) {
-				researchAchievementIds.Add("ACHIEVEMENT_REALLY_BUSY_ID");
+				achievementIds.Add("ACHIEVEMENT_REALLY_BUSY_ID");
 			}
 			if (value >= 1E+27) {
-				researchAchievementIds.Add("ACHIEVEMENT_SCIENCE_PIRATE_ID");
+				achievementIds.Add("ACHIEVEMENT_SCIENCE_PIRATE_ID");
 			}
 			break;
 		default:
@@ -109,12 +109,12 @@ public class GameServicesController : MonoBehaviour {
 		// Removes IDs that the last load showed were already completed, so only new ones are sent.
 		if (reportedAchievements != null) {
 			foreach (IAchievement achievement in reportedAchievements) {
-				if (researchAchievementIds.Contains(achievement.id)) {
-					researchAchievementIds.Remove(achievement.id);
+				if (achievementIds.Contains(achievement.id)) {
+					achievementIds.Remove(achievement.id);
 				}
 			}
 		}
-		return researchAchievementIds;
+		return achievementIds;
 	}
 
 	public void ReportRPScore () {
