@@ -263,24 +263,24 @@ public class SaveController : MonoBehaviour
         {
             // Each of the three slots is read only if its key exists. A missing slot becomes null,
             // and only the non-null results take part in choosing which save to load.
-            SaveClass res1 = PlayerPrefs.HasKey("sc".EncryptDecrypt()) ? JsonUtility.FromJson<SaveClass>(PlayerPrefs.GetString("sc".EncryptDecrypt()).EncryptDecrypt()) : null;
-            SaveClass res2 = PlayerPrefs.HasKey("scAuto".EncryptDecrypt()) ? JsonUtility.FromJson<SaveClass>(PlayerPrefs.GetString("scAuto".EncryptDecrypt()).EncryptDecrypt()) : null;
-            SaveClass res3 = PlayerPrefs.HasKey("scAuto2".EncryptDecrypt()) ? JsonUtility.FromJson<SaveClass>(PlayerPrefs.GetString("scAuto2".EncryptDecrypt()).EncryptDecrypt()) : null;
-            SaveClass[] ress = {res1, res2, res3};
+            SaveClass manualSave = PlayerPrefs.HasKey("sc".EncryptDecrypt()) ? JsonUtility.FromJson<SaveClass>(PlayerPrefs.GetString("sc".EncryptDecrypt()).EncryptDecrypt()) : null;
+            SaveClass autoSave = PlayerPrefs.HasKey("scAuto".EncryptDecrypt()) ? JsonUtility.FromJson<SaveClass>(PlayerPrefs.GetString("scAuto".EncryptDecrypt()).EncryptDecrypt()) : null;
+            SaveClass autoSave2 = PlayerPrefs.HasKey("scAuto2".EncryptDecrypt()) ? JsonUtility.FromJson<SaveClass>(PlayerPrefs.GetString("scAuto2".EncryptDecrypt()).EncryptDecrypt()) : null;
+            SaveClass[] saves = {manualSave, autoSave, autoSave2};
             // Two or more non-null slots are ordered by date. Exactly one is taken as it is. The
             // zero case can only come from slots that exist but deserialize to null, and it falls
             // back to a new game.
-            var notNullSaveClasses = ress.Count(s => s != null);
-            if (notNullSaveClasses == 1)
+            var savesFound = saves.Count(s => s != null);
+            if (savesFound == 1)
             {
-                sc = ress.FirstOrDefault(s => s != null);
-            } else if (notNullSaveClasses > 1)
+                sc = saves.FirstOrDefault(s => s != null);
+            } else if (savesFound > 1)
             {
                 // When more than one slot holds a save, the one with the latest DateString wins,
                 // whether it is manual or automatic. DateString is written and read back in the
                 // invariant culture's date format, so a change of device culture keeps it readable.
-                sc = ress.Where(s => s != null).OrderByDescending(s => DateTime.Parse(s.DateString, CultureInfo.InvariantCulture)).FirstOrDefault();
-            } else if (notNullSaveClasses < 1)
+                sc = saves.Where(s => s != null).OrderByDescending(s => DateTime.Parse(s.DateString, CultureInfo.InvariantCulture)).FirstOrDefault();
+            } else if (savesFound < 1)
             {
                 newGame = true;
             }
@@ -1413,16 +1413,16 @@ public class SaveController : MonoBehaviour
         // key, an empty record or a parse failure leaves the current ghostCarPositions unchanged.
         try
         {
-            Dictionary<float, float> res = null;
+            Dictionary<float, float> record = null;
             if (PlayerPrefs.HasKey("record".EncryptDecrypt()))
             {
-                var output = PlayerPrefs.GetString("record".EncryptDecrypt());
-                output = output.EncryptDecrypt();
-                res = Json.Deserialize<Dictionary<float, float>>(output);
+                var json = PlayerPrefs.GetString("record".EncryptDecrypt());
+                json = json.EncryptDecrypt();
+                record = Json.Deserialize<Dictionary<float, float>>(json);
             }
-            if (res != null && res.Count > 0)
+            if (record != null && record.Count > 0)
             {
-                GameController.Instance.ghostCarPositions = res;
+                GameController.Instance.ghostCarPositions = record;
             }
         }
         catch
@@ -1432,7 +1432,7 @@ public class SaveController : MonoBehaviour
         // Counts this start. On a new game it counts on the Stats object just created.
         StatsController.Instance.Stats.noOfGameStarts++;
         //tutorial
-        TutorialController.Instance.currentStep = newGame ? 0 : (TutorialSteps)sc.tutorialStep;
+        TutorialController.Instance.currentStep = newGame ? TutorialSteps.Greetings : (TutorialSteps)sc.tutorialStep;
         TutorialController.Instance.showTutorial = newGame ? true : sc.showTutorial;
         // Tells the tutorial whether its state came from a save.
         TutorialController.Instance.fromSave = newGame ? false: true;
