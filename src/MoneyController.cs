@@ -98,10 +98,10 @@ public class MoneyController : MonoBehaviour
 			GameController.Instance.SetEveryDayReward();
 		}
 
-		Building.OnBuildingLevelChanged += OnBuildingLevelChanged1;
+		Building.OnBuildingLevelChanged += OnBuildingLevelChanged;
 	}
 
-	private void OnBuildingLevelChanged1(Buildings building)
+	private void OnBuildingLevelChanged(Buildings building)
 	{
 		RecalculateRPPT();
 		RecalculateRPPS();
