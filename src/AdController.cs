@@ -50,11 +50,11 @@ public class AdController : MonoBehaviour {
 
 	void GenerateAdReward()
     {
-        int unclampedReward = Random.Range(130, 160);
+        int rewardFactor = Random.Range(130, 160);
         // Reward scales with both earning rates. Int Random.Range excludes its upper bound, so the
         // factors are 130..159 and 15..19. Example: rpps 2, rppt 1, factors 150 and 17 give 2*150
         // + 1*17*150 = 2850.
-        adReward = MoneyController.Instance.rpps * unclampedReward + MoneyController.Instance.rppt * Random.Range(15, 20) * unclampedReward;     
+        adReward = MoneyController.Instance.rpps * rewardFactor + MoneyController.Instance.rppt * Random.Range(15, 20) * rewardFactor;     
 	}
 
 	public void WaitForNewAd()
@@ -114,7 +114,7 @@ public class AdController : MonoBehaviour {
 		HZIncentivizedAd.Show();
 	}
 
-	IEnumerator WaitASecond()
+	IEnumerator ClearShowingAdAfterDelay()
 	{
 		yield return new WaitForSeconds(3);
 		showingAd = false;
@@ -131,17 +131,17 @@ public class AdController : MonoBehaviour {
             PluginsController.Instance.RegisterCurrencyEvent(GameAnalyticsSDK.GAResourceFlowType.Source, "RP", adReward > float.MaxValue ? float.MaxValue : (float)adReward, "adReward", "offeredAd");
             UIController.Instance.ShowEarnedPoints(adReward, 0, true);
             StatsController.Instance.Stats.RPEarnedFromAds += adReward;
-            StartCoroutine(WaitASecond());
+            StartCoroutine(ClearShowingAdAfterDelay());
             WaitForNewAd();
         }
         if (adState.Equals("incentivized_result_incomplete"))
         {
-            StartCoroutine(WaitASecond());
+            StartCoroutine(ClearShowingAdAfterDelay());
             WaitForNewAd();
         }
         if (adState.Equals("failed"))
         {
-            StartCoroutine(WaitASecond());
+            StartCoroutine(ClearShowingAdAfterDelay());
             WaitForNewAd();
         }
         if (adState.Equals("fetch_failed"))
