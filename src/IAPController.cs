@@ -285,7 +285,7 @@ public class IAPController : MonoBehaviour
         }
     }
 
-    IEnumerator WaitASecond()
+    IEnumerator ClearBuyingAfterDelay()
     {
         yield return new WaitForSeconds(2f);
         // Clears the buying flag two seconds after a grant.
@@ -404,7 +404,7 @@ public class IAPController : MonoBehaviour
         UpdateUI();
         // Every grant ends here, so listeners are notified, the banner is hidden and the shop UI
         // is refreshed.
-        StartCoroutine(WaitASecond());
+        StartCoroutine(ClearBuyingAfterDelay());
     }
 
     #region PaintGarage
@@ -437,7 +437,7 @@ public class IAPController : MonoBehaviour
 
     #endregion
 
-    #region Everything
+    #region PaintAndDyno
 
     public void BuyDynoAndPaint()
     {
@@ -540,10 +540,9 @@ public class IAPController : MonoBehaviour
         }
         MoneyController.Instance.money += money;
         BoughtMoneyEver = true;
-        double ab = money;
         // Clamps the amount before it is cast to float for the analytics event, so very large
         // totals do not overflow.
-        float verifiedMoney = ab > float.MaxValue ? float.MaxValue : (float)ab;
+        float verifiedMoney = money > float.MaxValue ? float.MaxValue : (float)money;
         PluginsController.Instance.RegisterCurrencyEvent(GameAnalyticsSDK.GAResourceFlowType.Source, "Money", verifiedMoney, "purchase", "boughtMoney");
     }
 
