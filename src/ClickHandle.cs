@@ -229,7 +229,7 @@ public class ClickHandle : MonoBehaviour
         if (TutorialController.Instance.showTutorial)
         {
             // These tutorial steps block building clicks so the player follows the guided order.
-            if ((int)TutorialController.Instance.currentStep >= (int)TutorialSteps.Ready && (int)TutorialController.Instance.currentStep < (int)TutorialSteps.FourTabFour)
+            if (TutorialController.Instance.currentStep >= TutorialSteps.Ready && TutorialController.Instance.currentStep < TutorialSteps.FourTabFour)
             {
                 return;
             }
@@ -239,7 +239,7 @@ public class ClickHandle : MonoBehaviour
         // over another.
         if (g == gameObject && CameraMoveController.Instance.IsCameraUp)
         {
-            if (TutorialController.Instance.showTutorial && (TutorialSteps)TutorialController.Instance.currentStep == TutorialSteps.ExitedOffice &&
+            if (TutorialController.Instance.showTutorial && TutorialController.Instance.currentStep == TutorialSteps.ExitedOffice &&
                 building == Buildings.Aero)
             {
                 TutorialController.Instance.currentStep = TutorialSteps.ClickAero;
@@ -323,11 +323,11 @@ public class ClickHandle : MonoBehaviour
             {
                 if (StateController.Instance.HaveTwoCars)
                 {
-                    int spinWheels = 100;
+                    int spinSpeed = 100;
 
-                    CarMoveController.Instance.SpinWheels(spinWheels);
+                    CarMoveController.Instance.SpinWheels(spinSpeed);
 
-                    GameController.Instance.SpinRollers(spinWheels);
+                    GameController.Instance.SpinRollers(spinSpeed);
                 }
             }
         }
