@@ -17,14 +17,14 @@ public static class Extensions
 	/// </summary>
 	public static T[] CustReverse<T>(this T[] a)
 	{
-		T[] newA = new T[a.Length];
+		T[] reversed = new T[a.Length];
 
 		for (int i = 0; i < a.Length; i++)
 		{
-			newA[i] = a[a.Length - 1 - i];
+			reversed[i] = a[a.Length - 1 - i];
 		}
 
-		return newA;
+		return reversed;
 	}
 
 	/// <summary>
@@ -48,11 +48,11 @@ public static class Extensions
 			m -= (h * 60);
 		int s = (int)(amount % 60);
 		// Fraction as milliseconds, zero-padded to three digits, e.g. 12.05 gives 050.
-		float ns = (amount - (int)amount) * 1000;
+		float ms = (amount - (int)amount) * 1000;
 		string ret = hours ? h.ToString () + "H " : string.Empty;
 		ret += minutes ? (m<10?"0":string.Empty)+m.ToString () + ":" : string.Empty;
 		ret += seconds ? (s < 10 ? "0" : string.Empty) + s.ToString () + (miliseconds ? "." : string.Empty) : string.Empty;
-		ret += miliseconds ? string.Format ("{0:000}", Math.Min (ns, 999)) : string.Empty;
+		ret += miliseconds ? string.Format ("{0:000}", Math.Min (ms, 999)) : string.Empty;
 		return ret;
 	}
 
@@ -68,7 +68,7 @@ public static class Extensions
 	/// </summary>
 	public static string ToGoodString(this double amount, bool round=false)
 	{
-		string prefix = String.Empty;
+		string suffix = String.Empty;
 
 		if (amount < 1)
 			return "0";
@@ -77,106 +77,106 @@ public static class Extensions
 		else if ((amount >= 1000) && (amount < 1e+6))
 		{
 			amount /= 1000;
-			prefix = "K";
+			suffix = "K";
 		}
 		else if ((amount >= 1e+6) && (amount < 1e+9))
 		{
 			amount /= 1e+6;
-			prefix = "M";
+			suffix = "M";
 		}
 		else if ((amount >= 1e+9) && (amount < 1e+12))
 		{
 			amount /= 1e+9;
-			prefix = "B";
+			suffix = "B";
 		}
 		else if ((amount >= 1e+12) && (amount < 1e+15))
 		{
 			amount /= 1e+12;
-			prefix = "T";
+			suffix = "T";
 		}
 		else if ((amount >= 1e+15) && (amount < 1e+18))
 		{
 			amount /= 1e+15;
-			prefix = "AA";
+			suffix = "AA";
 		}
 		else if ((amount >= 1e+18) && (amount < 1e+21))
 		{
 			amount /= 1e+18;
-			prefix = "AB";
+			suffix = "AB";
 		}
 		else if ((amount >= 1e+21) && (amount < 1e+24))
 		{
 			amount /= 1e+21;
-			prefix = "AC";
+			suffix = "AC";
 		}
 		else if ((amount >= 1e+24) && (amount < 1e+27))
 		{
 			amount /= 1e+24;
-			prefix = "AD";
+			suffix = "AD";
 		}
 		else if ((amount >= 1e+27) && (amount < 1e+30))
 		{
 			amount /= 1e+27;
-			prefix = "AE";
+			suffix = "AE";
 		}
 		else if ((amount >= 1e+30) && (amount < 1e+33))
 		{
 			amount /= 1e+30;
-			prefix = "AF";
+			suffix = "AF";
 		}
 		else if ((amount >= 1e+33) && (amount < 1e+36))
 		{
 			amount /= 1e+33;
-			prefix = "AG";
+			suffix = "AG";
 		}
 		else if ((amount >= 1e+36) && (amount < 1e+39))
 		{
 			amount /= 1e+36;
-			prefix = "AH";
+			suffix = "AH";
 		}
 		else if ((amount >= 1e+39) && (amount < 1e+42))
 		{
 			amount /= 1e+39;
-			prefix = "AI";
+			suffix = "AI";
 		}
 		else if ((amount >= 1e+42) && (amount < 1e+45))
 		{
 			amount /= 1e+42;
-			prefix = "AJ";
+			suffix = "AJ";
 		}
 		else if ((amount >= 1e+45) && (amount < 1e+48))
 		{
 			amount /= 1e+45;
-			prefix = "AK";
+			suffix = "AK";
 		}
 		else if ((amount >= 1e+48) && (amount < 1e+51))
 		{
 			amount /= 1e+48;
-			prefix = "AL";
+			suffix = "AL";
 		}
 		else if ((amount >= 1e+51) && (amount < 1e+54))
 		{
 			amount /= 1e+51;
-			prefix = "AM";
+			suffix = "AM";
 		}
 		else if ((amount >= 1e+54) && (amount < 1e+57))
 		{
 			amount /= 1e+54;
-			prefix = "AN";
+			suffix = "AN";
 		}
 		else if ((amount >= 1e+57) && (amount < 1e+60))
 		{
 			amount /= 1e+57;
-			prefix = "AO";
+			suffix = "AO";
 		}
 
 		// Anything at or beyond 1e60, or NaN from no branch matching, is shown as INFINITE.
 		if (amount < 1e+60)
 		{
 			if (!round)
-				return string.Format ("{0:0.00}{1}", (Math.Truncate(amount*100) / 100), prefix);
+				return string.Format ("{0:0.00}{1}", (Math.Truncate(amount*100) / 100), suffix);
 			else
-				return string.Format ("{0:0.00}{1}", amount, prefix);
+				return string.Format ("{0:0.00}{1}", amount, suffix);
 
 		}
 		else {
