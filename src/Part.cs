@@ -192,7 +192,7 @@ public class Part
 	{
 		get
 		{
-			var lowerParts = StateController.Instance.AllCarParts.Where (cp => (int)cp.Type < (int)Type);
+			var lowerParts = StateController.Instance.AllCarParts.Where (cp => cp.Type < Type);
 			var partsBought = lowerParts.Where (cp => cp.Level>0);
 			return lowerParts.Count () == partsBought.Count ();
 		}
