@@ -112,7 +112,7 @@ public class ModalPanelController : MonoBehaviour
 		yesButton.gameObject.SetActive(yesEvent != null);
 		YesButtonThreshold = yesThreshold;
 
-		noButtonBackground.gameObject.SetActive(noEvent != null);
+		noButtonBackground.SetActive(noEvent != null);
 
 		OKButton.gameObject.SetActive(OKEvent != null);
 
