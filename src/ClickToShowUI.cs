@@ -13,14 +13,12 @@ public class ClickToShowUI : MonoBehaviour
     {
         if (g == gameObject)
         {
-            UnityEngine.Events.UnityAction action = () => { };
-
             // Analytics takes a float, so the reward is clamped to float.MaxValue.
-            float total = GameController.Instance.everyDayBonusReward > float.MaxValue ? float.MaxValue : (float)GameController.Instance.everyDayBonusReward;
-            PluginsController.Instance.RegisterCurrencyEvent(GAResourceFlowType.Source, "RP", total, "ingame", "everyDayReward");
+            float analyticsReward = GameController.Instance.everyDayBonusReward > float.MaxValue ? float.MaxValue : (float)GameController.Instance.everyDayBonusReward;
+            PluginsController.Instance.RegisterCurrencyEvent(GAResourceFlowType.Source, "RP", analyticsReward, "ingame", "everyDayReward");
             // The reward is paid by the floating text when it reaches the counter, not here. Both
             // modal buttons run this same action.
-            action = () => UIController.Instance.PlusTexts.GetObject(new Vector2(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2), GameController.Instance.everyDayBonusReward);
+            UnityAction action = () => UIController.Instance.PlusTexts.GetObject(new Vector2(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2), GameController.Instance.everyDayBonusReward);
 
             //Every day reward
             ModalPanelController.Instance.Choice(LanguageController.Instance.INGAME_WELCOME_AGAIN, string.Format(LanguageController.Instance.INGAME_ITS_ANOHTER_DAY , GameController.Instance.noOfDaysInARow), null,
