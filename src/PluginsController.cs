@@ -94,10 +94,10 @@ public class PluginsController : MonoBehaviour
 	{
 		// Analytics takes floats, so larger doubles are clamped to float.MaxValue rather than cast
 		// to infinity.
-		float value = rpValue > float.MaxValue ? float.MaxValue : (float)rpValue;
-		float value2 = moneyValue > float.MaxValue ? float.MaxValue : (float)moneyValue;
-		GameAnalytics.NewDesignEvent(start ? "Start RP Value" : "End RP Value", value);
-		GameAnalytics.NewDesignEvent(start ? "Start Money Value" : "End Money Value", value2);
+		float rp = rpValue > float.MaxValue ? float.MaxValue : (float)rpValue;
+		float money = moneyValue > float.MaxValue ? float.MaxValue : (float)moneyValue;
+		GameAnalytics.NewDesignEvent(start ? "Start RP Value" : "End RP Value", rp);
+		GameAnalytics.NewDesignEvent(start ? "Start Money Value" : "End Money Value", money);
 	}
 
 	public void RegisterCurrencyEvent(GameAnalyticsSDK.GAResourceFlowType flowType, string currency, float amount, string type, string id)
