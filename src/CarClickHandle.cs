@@ -16,7 +16,7 @@ public class CarClickHandle : MonoBehaviour
 	private Vector3 moveVector;
 	private bool animationShowing=false;
 
-	private float startTime=0;
+	private float tappingTime=0;
 	private float waitTime = 0.5f;
 
 	private bool canClick=true;
@@ -104,20 +104,20 @@ public class CarClickHandle : MonoBehaviour
 	//sprawdz dzien cykniecia, gdy wieksze niz ustalone odczekaj i uaktiwnij bonus
 	IEnumerator CheckTaps(){
 		while(true){
-			// A single half-second window without a tap resets startTime to zero and ends the
+			// A single half-second window without a tap resets tappingTime to zero and ends the
 			// bonus.
 			if(clicks>0)
-				startTime+=waitTime;
+				tappingTime+=waitTime;
 			else
-				startTime = 0;
-			if(startTime>BonusStartTime){
+				tappingTime = 0;
+			if(tappingTime>BonusStartTime){
 				// The flag makes the animation toggle fire only on a change of state, not on every
 				// check.
 				if(!animationShowing)
 					AnimationController.Instance.SetBonusAnimationValue(false,true);
 				animationShowing=true;
 				//bonus odpowiednio wieksze za wieksze click-times
-				bonus = 1.1f + (int)(startTime/BonusStartTime)/10f;
+				bonus = 1.1f + (int)(tappingTime/BonusStartTime)/10f;
 				UIController.Instance.bonusText.text = string.Format("x{0:0.#}",bonus);
 			}else{
 				if(animationShowing)
