@@ -4,10 +4,11 @@ public class Statics
 {
 
     /// <summary>
-    /// Quintic ease-in: c + d * (t/b)^5. At t = b/2 only 1/32 of d has been applied.
+    /// Quintic ease-in: start + change * (time/duration)^5. At time = duration/2 only 1/32 of change
+    /// has been applied.
     /// </summary>
-    public static Vector3 Ease_In_Quintic(float t, float b, Vector3 c, Vector3 d)
+    public static Vector3 Ease_In_Quintic(float time, float duration, Vector3 start, Vector3 change)
     {
-        return d * (t /= b) * t * t * t * t + c;
+        return change * (time /= duration) * time * time * time * time + start;
     }
 }
