@@ -24,9 +24,9 @@ public class CollectionClickHandle : MonoBehaviour
 	    if(moveToCamera)
         {
             // Keeps chasing the camera while it moves; it never stops on its own once set.
-            var offset = CameraMoveController.Instance.transform.position + offsetPosition;
+            var target = CameraMoveController.Instance.transform.position + offsetPosition;
             // Change the actual position of the object to the lerped position
-            gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, offset, moveSpeed * Time.deltaTime);
+            gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, target, moveSpeed * Time.deltaTime);
         }
     }
 }
