@@ -47,18 +47,18 @@ public class PublicCarMoveScript : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        PublicCarMoveScript script = other.GetComponent<PublicCarMoveScript>();
+        PublicCarMoveScript otherCar = other.GetComponent<PublicCarMoveScript>();
 
         // The faster of the two slows down to match the slower one.
-        if (script.speed.x > speed.x)
+        if (otherCar.speed.x > speed.x)
         {
-            script.slowDown = true;
-            script.slowDownSpeed = speed;
+            otherCar.slowDown = true;
+            otherCar.slowDownSpeed = speed;
         }
         else
         {
             slowDown = true;
-            slowDownSpeed = script.speed;
+            slowDownSpeed = otherCar.speed;
         }
     }
 }
