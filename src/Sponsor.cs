@@ -116,10 +116,10 @@ public class Sponsor
     {
         get
         {
-            var workedBefore = StateController.Instance.AllSponsors.Where(s => s.ID < ID);
-            var ownedNow = workedBefore.Where(s => s.Level > 0);
+            var lowerSponsors = StateController.Instance.AllSponsors.Where(s => s.ID < ID);
+            var sponsorsBought = lowerSponsors.Where(s => s.Level > 0);
 
-            return workedBefore.Count() == ownedNow.Count();
+            return lowerSponsors.Count() == sponsorsBought.Count();
         }
     }
 
