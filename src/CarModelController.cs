@@ -244,39 +244,39 @@ public class CarModelController : MonoBehaviour
 		}
 	}
 
-	void scrapCar(bool there)
+	void scrapCar(bool away)
 	{
 
 
 		#region Models Changing pos
 		// Every part rises by the same height and spreads sideways or along the car by 3 to 6
 		// units, so the car comes apart evenly and closes again with the reverse call.
-		int value = 5;
-		movePart(FrontLeftTiresModelR, new Vector3(-6, value), there );
-		movePart(FrontRightTiresModelR, new Vector3(6, value), there );
+		int height = 5;
+		movePart(FrontLeftTiresModelR, new Vector3(-6, height), away );
+		movePart(FrontRightTiresModelR, new Vector3(6, height), away );
 
-		movePart(FrontLeftSuspensionModelR, new Vector3(-3, value), there );
-		movePart(FrontRightSuspensionModelR, new Vector3(3, value), there );
+		movePart(FrontLeftSuspensionModelR, new Vector3(-3, height), away );
+		movePart(FrontRightSuspensionModelR, new Vector3(3, height), away );
 
-		movePart(FrontWingModelR, new Vector3(0, value, 3), there );
+		movePart(FrontWingModelR, new Vector3(0, height, 3), away );
 
-		movePart(BodyModelR, new Vector3(0, value, 0), there );
+		movePart(BodyModelR, new Vector3(0, height, 0), away );
 
-		movePart(RearWingModelR, new Vector3(0, value, -3), there );
+		movePart(RearWingModelR, new Vector3(0, height, -3), away );
 
-		movePart(RearRightSuspensionModelR, new Vector3(3, value), there );
-		movePart(RearLeftSuspensionModelR, new Vector3(-3, value), there );
+		movePart(RearRightSuspensionModelR, new Vector3(3, height), away );
+		movePart(RearLeftSuspensionModelR, new Vector3(-3, height), away );
 
-		movePart(RearRightTiresModelR, new Vector3(6, value), there );
-		movePart(RearLeftTiresModelR, new Vector3(-6, value), there );
+		movePart(RearRightTiresModelR, new Vector3(6, height), away );
+		movePart(RearLeftTiresModelR, new Vector3(-6, height), away );
 		#endregion
 	}
 
-	void movePart(GameObject go, Vector3 move, bool there)
+	void movePart(GameObject go, Vector3 move, bool away)
 	{
-		// The offset is relative to the current position, so every move with there=true must be
-		// undone by one with there=false, or the part drifts from its seat.
-		go.transform.DOMove(go.transform.position + (there ? move : -move), partMoveTime);
+		// The offset is relative to the current position, so every move with away=true must be
+		// undone by one with away=false, or the part drifts from its seat.
+		go.transform.DOMove(go.transform.position + (away ? move : -move), partMoveTime);
 	}
 
 	void movePartOnChange(Parts part, bool away)
@@ -286,8 +286,8 @@ public class CarModelController : MonoBehaviour
 		// out and back.
 		leftGo = rightGo = FrontLeftTiresModelR;
 
-		Vector3 d, u;
-		d = u = Vector3.one;
+		Vector3 leftMove, rightMove;
+		leftMove = rightMove = Vector3.one;
 		int magnitude = -50;
 
 		switch (part)
@@ -295,50 +295,50 @@ public class CarModelController : MonoBehaviour
 			case Parts.FrontTires:
 				leftGo = FrontLeftTiresModelR;
 				rightGo = FrontRightTiresModelR;
-				d = new Vector3(magnitude, 0);
-				u = new Vector3(-magnitude, 0);
+				leftMove = new Vector3(magnitude, 0);
+				rightMove = new Vector3(-magnitude, 0);
 				break;
 			case Parts.FrontSuspension:
 				leftGo = FrontLeftSuspensionModelR;
 				rightGo = FrontRightSuspensionModelR;
-				d = new Vector3(0, -magnitude);
-				u = new Vector3(0, -magnitude);
+				leftMove = new Vector3(0, -magnitude);
+				rightMove = new Vector3(0, -magnitude);
 				break;
 			case Parts.RearSuspension:
 				leftGo = RearLeftSuspensionModelR;
 				rightGo = RearRightSuspensionModelR;
-				d = new Vector3(0, -magnitude * 1.5f);
-				u = new Vector3(0, -magnitude * 1.5f);
+				leftMove = new Vector3(0, -magnitude * 1.5f);
+				rightMove = new Vector3(0, -magnitude * 1.5f);
 				break;
 			case Parts.RearTires:
 				leftGo = RearLeftTiresModelR;
 				rightGo = RearRightTiresModelR;
-				d = new Vector3(magnitude, 0);
-				u = new Vector3(-magnitude, 0);
+				leftMove = new Vector3(magnitude, 0);
+				rightMove = new Vector3(-magnitude, 0);
 				break;
 			case Parts.FrontWing:
 				leftGo = FrontWingModelR;
 				rightGo = FrontWingModelR;
-				d = new Vector3(0, 0, -magnitude);
+				leftMove = new Vector3(0, 0, -magnitude);
 				break;
 			case Parts.RearWing:
 				leftGo = RearWingModelR;
 				rightGo = RearWingModelR;
-				d = new Vector3(0, -magnitude * 1.5f);
+				leftMove = new Vector3(0, -magnitude * 1.5f);
 				break;
 			case Parts.Aerodynamics:
 				leftGo = rightGo = BodyModelR;
-				d = new Vector3(0, -magnitude);
+				leftMove = new Vector3(0, -magnitude);
 				break;
 		}
 
-		// The reverse move subtracts the same offset. For FrontTires, d is (-50, 0) and u is (50,
-		// 0), so the left and right tires move 50 units apart and back again.
-		leftGo.transform.DOMove(leftGo.transform.position + (away ? d : -d), partMoveTime);
+		// The reverse move subtracts the same offset. For FrontTires, leftMove is (-50, 0) and
+		// rightMove is (50, 0), so the left and right tires move 50 units apart and back again.
+		leftGo.transform.DOMove(leftGo.transform.position + (away ? leftMove : -leftMove), partMoveTime);
 		// Wings use one object for both sides and move it only once. Otherwise it would travel
 		// twice the distance and miss its seat on the way back.
 		if (rightGo != leftGo)
-			rightGo.transform.DOMove(rightGo.transform.position + (away ? u : -u), partMoveTime);
+			rightGo.transform.DOMove(rightGo.transform.position + (away ? rightMove : -rightMove), partMoveTime);
 	}
 
 	void SetGaragePartsMaterials()
