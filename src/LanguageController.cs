@@ -282,16 +282,16 @@ public class LanguageController : MonoBehaviour {
     /// <summary>
     /// Selects a language by code; null, empty or unlisted codes all select the first entry.
     /// </summary>
-    public void SetLanguage(string custom) {
+    public void SetLanguage(string languageCode) {
         // The null test comes second, but comparing null with string.Empty through == does not
         // throw, so the order is harmless.
-        if(custom == string.Empty || custom == null)
+        if(languageCode == string.Empty || languageCode == null)
         {
             currentPair = availableLanguages[0];
         }
         else
         {
-            currentPair = availableLanguages.Where((al) => al.Key == custom).FirstOrDefault();
+            currentPair = availableLanguages.Where((al) => al.Key == languageCode).FirstOrDefault();
             // FirstOrDefault on an array of KeyValuePair returns a pair with a null Key when
             // nothing matches, so an unknown code falls back to the first entry.
             if(currentPair.Key == string.Empty || currentPair.Key == null)
