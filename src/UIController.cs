@@ -600,7 +600,7 @@ public class UIController : MonoBehaviour {
         StatsController.Instance.SetUIElementsActive();
 
         // The "no one to show" placeholder is shown only when no person in AllPeople is visible.
-        if (StateController.Instance.AllPeople.Where(p => p.IsVisible == true).Count() < 1)
+        if (StateController.Instance.AllPeople.Where(p => p.IsVisible).Count() < 1)
         {
             NoOneToShow.SetActive(true);
         }
@@ -934,11 +934,11 @@ public class UIController : MonoBehaviour {
 
     public void OnSponsorBought(int id)
     {
-        foreach (Sponsor sTemp in StateController.Instance.AllSponsors)
+        foreach (Sponsor sponsor in StateController.Instance.AllSponsors)
         {
             // S is indexed by sponsor ID, so each ID must be a valid index into S and the other S
             // arrays.
-            S[sTemp.ID].SetActive(sTemp.IsVisible);
+            S[sponsor.ID].SetActive(sponsor.IsVisible);
         }
         StatsController.Instance.SetSponsorUIActive();
 
@@ -1350,7 +1350,7 @@ public class UIController : MonoBehaviour {
             ModalPanelController.Instance.Choice(LanguageController.Instance.INGAME_HERES_YOUR_REWARD, LanguageController.Instance.INGAME_AD_REWARD,
                         null, () => { earnPoints(); }, () => { earnPoints(); }, rpEarned, 0, LanguageController.Instance.INGAME_THANKS, -1, null, 0.99f);
         }
-        else if (!fromAd)
+        else
         {
             // The welcome-back modal is skipped when nothing was earned in either currency. Each
             // amount gets its own floating text only when positive: research points to the left of
