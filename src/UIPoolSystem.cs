@@ -22,10 +22,10 @@ public class UIPoolSystem
 
         for (int i = 0; i < size; i++)
         {
-            GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            GameObject obj = UnityEngine.Object.Instantiate(prefab);
             obj.transform.SetParent(parent.transform);
 
-            obj.gameObject.SetActive(false);
+            obj.SetActive(false);
 
             // Re-parenting under a scaled UI canvas can change local scale, so it is reset to one.
             obj.transform.localScale = new Vector3(1f, 1f, 1f);
