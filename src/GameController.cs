@@ -60,7 +60,7 @@ public class GameController : MonoBehaviour {
 	public float maxDriveOfferWait = 240;
 	public float driveElapsed = 0;
 	public float trackRecord = 120f;
-	Coroutine lastCoroutine;
+	Coroutine timerCoroutine;
 	Coroutine driveCoroutine;
 	bool driving = false;
 	bool tapping = false;
@@ -71,35 +71,35 @@ public class GameController : MonoBehaviour {
 
 	public float CurrentSingleResetBonus {
 		get {
-			float resetBonus = 1f;
+			float singleBonus = 1f;
 			// Only the highest levelled part in this chain counts; lower parts are ignored once a
 			// higher one matches.
 			if (StateController.Instance.Engine.Level > 0) {
-				resetBonus = 4f;
+				singleBonus = 4f;
 			} else if (StateController.Instance.Aerodynamics.Level > 0) {
-				resetBonus = 3.5f;
+				singleBonus = 3.5f;
 			} else if (StateController.Instance.ERS.Level > 0) {
-				resetBonus = 3f;
+				singleBonus = 3f;
 			} else if (StateController.Instance.RWing.Level > 0) {
-				resetBonus = 2.5f;
+				singleBonus = 2.5f;
 			} else if (StateController.Instance.Gearbox.Level > 0) {
-				resetBonus = 2f;
+				singleBonus = 2f;
 			}else if (StateController.Instance.Brakes.Level > 0) {
-				resetBonus = 1.6f;
+				singleBonus = 1.6f;
 			} else if (StateController.Instance.Fluids.Level > 0) {
-				resetBonus = 1.4f;
+				singleBonus = 1.4f;
 			} else if (StateController.Instance.FWing.Level > 0) {
-				resetBonus = 1.2f;
+				singleBonus = 1.2f;
 			} else if (StateController.Instance.Chasis.Level > 0){
-				resetBonus = 1.1f;
+				singleBonus = 1.1f;
 			}
 
 			// Each reset divides the tier's extra over one more than the resets done so far. With
 			// Engine levelled (tier 4) and 1 prior reset, (4 - 1) / 2 + 1 = 2.5. With no part
 			// levelled the result stays 1 whatever noOfResets is.
-			resetBonus = (resetBonus - 1) / (noOfResets + 1) + 1;
+			singleBonus = (singleBonus - 1) / (noOfResets + 1) + 1;
 
-			return resetBonus;
+			return singleBonus;
 		}
 	}
 
@@ -383,7 +383,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs until stopped through lastCoroutine by StopTimer.
+	/// Runs until stopped through timerCoroutine by StopTimer.
 	/// </summary>
 	IEnumerator Timer () {
 		while (true) {
@@ -596,7 +596,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void StartTimer () {
-		lastCoroutine = StartCoroutine (Timer());
+		timerCoroutine = StartCoroutine (Timer());
 	}
 
 	public void StopTimer () {
@@ -607,8 +607,8 @@ public class GameController : MonoBehaviour {
 			newRecordText.SetActive (true);
 			ghostCarPositions = recordedCarPositions;
 		}
-		if (lastCoroutine != null) {
-			StopCoroutine (lastCoroutine);
+		if (timerCoroutine != null) {
+			StopCoroutine (timerCoroutine);
 		}
 	}
 
