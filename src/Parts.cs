@@ -17,6 +17,5 @@ public enum Parts
 	ERS,
 	Aerodynamics,
 	Engine,
-	Turbo,
-	Horn = FrontTires
+	Turbo
 }

@@ -200,7 +200,7 @@ public class TutorialController : MonoBehaviour
 	{
 		if (currentStep == TutorialSteps.BuyPart)
 		{
-			if (part == Parts.Horn)
+			if (part == Parts.FrontTires)
 			{
 				stepDone = true;
 			}
@@ -770,7 +770,7 @@ public class TutorialController : MonoBehaviour
 	{
 		// Turning off keeps currentStep, so turning back on resumes there; all hands hide and all
 		// locks lift.
-		if (isOn == false)
+		if (!isOn)
 		{
 			showTutorial = isOn;
 			_stepDone = false;
@@ -820,7 +820,7 @@ public class TutorialController : MonoBehaviour
 		        if (UIController.Instance.CarAndGaragePanel.activeSelf && !AnimationController.Instance.CarUpgradesPanelAnimator.GetBool("isHidden"))
 		        {
 		            // The hand follows the tires button every frame while the car upgrades panel
-		            // is open; the step itself ends when the Horn part level changes.
+		            // is open; the step itself ends when the front tires level changes.
 		            SetHandPosition(UIController.Instance.FTiresButton.transform.position);
 		        }
 		    }
