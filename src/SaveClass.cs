@@ -117,7 +117,7 @@ public class SaveClass
     /// <summary>
     /// New saves start the tutorial at its first step; the value is stored as the enum's integer.
     /// </summary>
-    public int tutorialStep = (Int32)TutorialSteps.ClickTrophy;
+    public int tutorialStep = (Int32)TutorialSteps.Greetings;
 
     public bool FoundSteam;
 

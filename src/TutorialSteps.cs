@@ -39,6 +39,5 @@ public enum TutorialSteps
 	TutorialEnded,
 	End,
 	Ready,
-	FourTabFour,
-	ClickTrophy = Greetings
+	FourTabFour
 }
