@@ -103,7 +103,7 @@ public class Scene
 
 	static void Put(Component child, Component parent) => Put(child.gameObject, parent.gameObject);
 	static void Put(GameObject child, GameObject parent) => child.transform.SetParent(parent.transform, false);
-	static object F(object o, string field) => o.GetType().GetField(field).GetValue(o);
+	static object FieldValue(object o, string field) => o.GetType().GetField(field).GetValue(o);
 	static void On(Button b, params UnityAction[] calls) { foreach (var c in calls) b.onClick.AddListener(c); }
 	T Box<T>(T c, Vector3 size, Vector3 center) where T : Component
 	{
@@ -390,17 +390,17 @@ public class Scene
 		for (int i = 0; i < PartRows.Length; i++)
 		{
 			int n = i;
-			var row = (GameObject)F(ui, PartRows[i]);
+			var row = (GameObject)FieldValue(ui, PartRows[i]);
 			Put(row, anim.CarUpgradesPanelAnimator.gameObject);
-			var b = (Button)F(ui, PartRows[i] + "Button");
+			var b = (Button)FieldValue(ui, PartRows[i] + "Button");
 			Put(b.gameObject, row);
 			On(b, () => ui.AddPartLevel(n));
 			for (int k = 1; k <= 2; k++)
 			{
 				int id = i + (k - 1) * PartRows.Length;
-				var man = (GameObject)F(ui, StaffRows[i] + k + "Man");
+				var man = (GameObject)FieldValue(ui, StaffRows[i] + k + "Man");
 				Put(man, anim.HireUpgradesPanelAnimator.gameObject);
-				var mb = (Button)F(ui, StaffRows[i] + k + "ManButton");
+				var mb = (Button)FieldValue(ui, StaffRows[i] + k + "ManButton");
 				Put(mb.gameObject, man);
 				On(mb, () => state.BuyPerson(id));
 			}

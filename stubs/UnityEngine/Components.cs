@@ -78,10 +78,10 @@ namespace UnityEngine
 
 		Vector3[] Corners()
 		{
-			var list = new Vector3[8];
+			var corners = new Vector3[8];
 			for (int i = 0; i < 8; i++)
-				list[i] = transform.TransformPoint(center + Vector3.Scale(size / 2, new Vector3(i % 2 * 2 - 1, i / 2 % 2 * 2 - 1, i / 4 * 2 - 1)));
-			return list;
+				corners[i] = transform.TransformPoint(center + Vector3.Scale(size / 2, new Vector3(i % 2 * 2 - 1, i / 2 % 2 * 2 - 1, i / 4 * 2 - 1)));
+			return corners;
 		}
 
 		internal (Vector3 min, Vector3 max) WorldBounds()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop (new): the host runs frames, lifecycle calls, coroutines,
+// Stand-in for the Unity player loop: the host runs frames, lifecycle calls, coroutines,
 // tweens, trigger events, Instantiate/Destroy and scene lookups.
 using System;
 using System.Collections;
