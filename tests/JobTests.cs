@@ -273,17 +273,18 @@ public class JobTests : GameTest
 		Run("click ok; wait 1");
 		Assert.InRange(Money.researchPoints - rp, 360, 362);
 
+		int days = Game.noOfDaysInARow;
 		Run("quit");
 		foreach (string slot in new[] { "sc", "scAuto", "scAuto2" })
 			EditSave(slot, sc => sc.DateString = DateTime.Parse(sc.DateString).AddDays(-1).ToString());
 		Open("click ok; wait 1");
 		Assert.True(Game.everyDayBonus.activeSelf);
 		Run("tap DailyReward");
-		Assert.Contains("DAY 2 IN A ROW", Dialog);
+		Assert.Contains($"DAY {days + 1} IN A ROW", Dialog);
 		rp = Money.researchPoints;
 		Run("click ok; wait 1");
 		Assert.InRange(Money.researchPoints - rp, 1e6, 1e6 + 2);
-		Assert.Equal(2, Game.noOfDaysInARow);
+		Assert.Equal(days + 1, Game.noOfDaysInARow);
 		Assert.False(Game.everyDayBonus.activeSelf);
 
 		// A save made on a German phone loads after the phone is switched to US English.
@@ -293,7 +294,7 @@ public class JobTests : GameTest
 		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Open("");
 		Assert.InRange(Money.researchPoints, rp, rp + 10);
-		Assert.Equal(2, Game.noOfDaysInARow);
+		Assert.Equal(days + 1, Game.noOfDaysInARow);
 	}
 
 	[Fact]
